@@ -132,6 +132,7 @@ namespace DCS_100
     {
         protected override void OnStartup(StartupEventArgs e)
         {
+            AppDomain.CurrentDomain.AssemblyResolve += OnResolveAssembly;
             base.OnStartup(e);
             MyDatas.OfficeData.VersionFunction();
             DCS_100.Model.SystemModel.GetInstance();

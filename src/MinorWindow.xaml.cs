@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Lib.Controls.MyControls;
 
 namespace DCS_100
 {
@@ -12,6 +11,7 @@ namespace DCS_100
         public MinorWindow()
         {
             InitializeComponent();
+            DataContext = new MinorWindowViewModel();
         }
 
         private void Window_Closing(object sender,

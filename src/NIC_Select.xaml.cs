@@ -102,7 +102,7 @@ namespace DCS_100
             INITool iniTool = new INITool(AppDomain.CurrentDomain.BaseDirectory + @"Setting.ini");
             if (int.TryParse(iniTool.IniReadvalue("Setting", "Lang").Trim(), out int lang))
             {
-                LanguageComboBox.SelectedIndex = 0;
+                LanguageComboBox.SelectedIndex = lang;
             }
             else
             {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 
 using DCS_100.Model;
 using DCS_100.BasicClass;
-using DCS_100.Model.ViewModelCommunication;
+using static DCS_100.Model.ViewModelCommunication;
 using DCS_100.MyDatas;
 
 namespace DCS_100.MainPage

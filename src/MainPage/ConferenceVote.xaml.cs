@@ -9,7 +9,7 @@ using System.Windows.Controls;
 
 using DCS_100.Model;
 using DCS_100.BasicClass;
-using DCS_100.Model.ViewModelCommunication;
+using static DCS_100.Model.ViewModelCommunication;
 using DCS_100.MyDatas;
 
 namespace DCS_100.MainPage
@@ -79,8 +79,15 @@ namespace DCS_100.MainPage
         public ConferenceVote()
         {
             InitializeComponent();
+            timeselect.ItemsSource = new int[] { 1, 2, 3, 5, 10 };
             timeselect.SelectedIndex = 1;
 
+        }
+
+        private void timeselect_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Vote length in minutes for the progress page.
+            MinorPage.ConferenceProgressWindowViewModel.MinuteCount = (int)timeselect.SelectedItem;
         }
 
         public bool CanMoveForward
@@ -125,9 +132,9 @@ namespace DCS_100.MainPage
             // Cleared first, so each export holds exactly one data row.
             mListData.Clear();
             VoteStatus vs = new VoteStatus();
-            vs.AgreeNum = 10;
-            vs.DisAgreeNum = 20;
-            vs.AbstainNum = 5;
+            vs.AgreeNum = ConferenceData.AgreeCount;
+            vs.DisAgreeNum = ConferenceData.DisagreeCount;
+            vs.AbstainNum = ConferenceData.AbandonCount;
             mListData.Add(vs);
         }
 

@@ -9,6 +9,8 @@ namespace DCS_100.MainPage
 
     public partial class ConferenceVoteEditing : Page, ICanMove
     {
+        public static bool isStart;
+
         /// <summary>
         /// Vote editing page. Its ICanMove members are plain auto-properties with no checks, and
         /// PageType is always VotingEditor.

@@ -4,7 +4,6 @@ using System.Timers;
 using System.Windows.Input;
 using System.Windows.Media;
 
-using SerializeLib;
 using LocalizationLib;
 
 using LiveCharts;
@@ -13,7 +12,7 @@ using LiveCharts.Defaults;
 
 using DCS_100.BasicClass;
 using DCS_100.Model;
-using DCS_100.Model.ViewModelCommunication;
+using static DCS_100.Model.ViewModelCommunication;
 using DCS_100.MyDatas;
 
 

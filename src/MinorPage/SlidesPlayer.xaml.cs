@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Spire.Presentation;
 using Microsoft.Win32;
-using DCS_100.Model.ViewModelCommunication;
+using static DCS_100.Model.ViewModelCommunication;
 
 namespace DCS_100.MinorPage
 {

@@ -9,7 +9,6 @@ using System.Windows.Interop;
 using MsoTriState = Microsoft.Office.Core.MsoTriState;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
 using System.Windows;
-using DCS_100.Language;
 using System;
 
 namespace DCS_100.Model

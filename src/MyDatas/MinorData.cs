@@ -89,7 +89,7 @@ namespace DCS_100.MyDatas
             int filterindex = this.M_ChanelEdit.m_eqEdit[eqindex].eq_Filterindex;
             byte bypass = this.M_ChanelEdit.m_eqEdit[eqindex].eq_byPass;            
             eqparam.Freq = FFTConstaint.FreqTables[eqindex][freqindex];
-            eqparam.Gain = FFTConstaint.EqGain[gainindex];
+            eqparam.Gain = Final.EqGain[gainindex];
             eqparam.QValue = StrValueTables.QVFactorTable[qindex];
             eqparam.TypeFilter = filterindex + 1;
             eqparam.ByPass = bypass;
@@ -105,7 +105,7 @@ namespace DCS_100.MyDatas
             int filterindex = 0;
             byte bypass = this.M_ChanelEdit.m_eqEdit[eindex].eq_byPass;            
             eqparam.Freq = FFTConstaint.FreqTables[eindex][freqindex];
-            eqparam.Gain = FFTConstaint.EqGain[gainindex];
+            eqparam.Gain = Final.EqGain[gainindex];
             eqparam.QValue = StrValueTables.QVFactorTable[qindex];
             eqparam.TypeFilter = filterindex + 1;
             eqparam.ByPass = bypass;

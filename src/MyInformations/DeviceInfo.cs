@@ -68,7 +68,8 @@ namespace DCS_100.MyInformations
             DeviceName = (deviceID / 256).ToString("x2").ToUpper() + (deviceID % 256).ToString().RightJustified( 2, '0');
             DeviceNote = deviceIndex;
             DeviceMember = "";
-            string str = DeviceName + "7B";
+            // Replies arrive under the id in four upper-case hex digits plus "7B".
+            string str = deviceID.ToString("x4").ToUpper() + "7B";
             ViewModelCommunication.MyMessager.Register<byte[]>(str, ReturnUserNameExecute);
         }
 

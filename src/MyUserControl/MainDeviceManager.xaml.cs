@@ -505,6 +505,8 @@ namespace DCS_100.MyUserControl
         {
             DpInvoke(() =>
             {
+                VolControl.Visibility = Visibility.Hidden;
+                MVolControl.Visibility = Visibility.Hidden;
             });
         }
 

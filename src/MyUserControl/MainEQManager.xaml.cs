@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Threading;
 using DCS_100.MyDatas;
-using DCS_100.MyUserControl.MyWindow;
 using Lib.Controls;
 using LocalizationLib;
 using DCS_100.Model;

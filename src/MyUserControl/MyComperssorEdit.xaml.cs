@@ -41,6 +41,7 @@ namespace DCS_100.MyUserControl
             Attack.ValueChangedEvent += Compressor_ValueChangedEvent;
             Release.ValueChangedEvent += Compressor_ValueChangedEvent;
             Boost.ValueChangedEvent += Compressor_ValueChangedEvent;
+            VolControl.ValueChangedEvent += VolControl_ValueChangedEvent;
 
 
             text_Threshold.MouseDoubleClick += Spinner_MouseDoubleClick;
