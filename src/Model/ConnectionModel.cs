@@ -217,9 +217,9 @@ namespace DCS_100.Model
             // OnCommuteConnected runs, or the name request is not sent.
             if(rpinfo.RouterStyle == Device_AccesType.Device_Lan)
             {
-                NetCilent.netCilent.connect(rpinfo.RouterAddr);
                 QuickConnect = true;
                 RouterInfo = rpinfo;
+                NetCilent.netCilent.connect(rpinfo.RouterAddr);
                 Thread.Sleep(10);
             }
         }

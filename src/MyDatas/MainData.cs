@@ -48,7 +48,7 @@ namespace DCS_100.MyDatas
         }
 
         public Dictionary<String, List<Byte>> MemberNameDataSet = new Dictionary<string, List<byte>>();
-        public static DeviceProvision devProvision = null;
+        public static DeviceProvision devProvision;
 
         // Camera Settings /
         private int CameraProtocolType = 1;
