@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using CommLibrary;
 using DCS_100.Model;
 using static DCS_100.Model.ViewModelCommunication;
 using DCS_100.MyDatas;
@@ -21,14 +22,10 @@ namespace DCS_100
 
         public MainWindow()
         {
-            // The adapter and language are chosen before the window is built.
-            new NIC_Select().ShowDialog();
             InitializeComponent();
-            Title = Final.sysTitle;
             Led = ConLed;
             Led2 = ConLed2;
             _Link = LinkButton;
-            _Link.Content = LocalizationManager.GetString("connect_btn");
 
             MyMessager.Register("SYSLOCK", () => OnUI(() => MainTab.IsEnabled = false));
             MyMessager.Register("SYSUNLOCK", () => OnUI(() => MainTab.IsEnabled = true));
@@ -44,6 +41,16 @@ namespace DCS_100
                 MemberView.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
                 EQView.Visibility = show ? Visibility.Collapsed : Visibility.Visible;
             }));
+        }
+
+        // The adapter and language are chosen once both windows exist, so that the dialog's
+        // language notices reach every receiver.
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            new NIC_Select().ShowDialog();
+            NetCilent.LocalAddress = LocalNICIP;
+            Title = Final.sysTitle;
+            _Link.Content = LocalizationManager.GetString("connect_btn");
         }
 
         // Messages arrive on any thread.

@@ -1081,6 +1081,7 @@ namespace DCS_100.Model
                                     // abstain and total.
                                     VoteStop = Package[11] == 1 ? true : false;
                                     VoteStart = Package[11] == 2 ? true : false;
+                                    ConferenceData.DuringVoting = VoteStart;
 
 
 

@@ -78,18 +78,18 @@ namespace CommLibrary
 
         private static bool Answers(string addr, CancellationToken token)
         {
-            using (TcpClient probe = new TcpClient())
+            try
             {
-                try
+                using (TcpClient probe = NetCilent.NewTcpClient())
                 {
                     NetCilent.SplitAddress(addr, out string host, out int port);
                     return probe.ConnectAsync(host, port).Wait(ProbeTimeout, token);
                 }
-                catch (Exception)
-                {
-                    // Malformed, refused or cancelled.
-                    return false;
-                }
+            }
+            catch (Exception)
+            {
+                // Malformed, refused, cancelled or the local address is gone.
+                return false;
             }
         }
 

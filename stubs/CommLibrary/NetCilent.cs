@@ -1,6 +1,7 @@
 // Stand-in for the CommLibrary transport library (not served by any registry): the TCP link.
 using System;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -9,6 +10,12 @@ namespace CommLibrary
     public class NetCilent : Cilent
     {
         public static NetCilent netCilent;
+
+        /// <summary>
+        /// IPv4 address of the PC's adapter that the scan probe and the link go out from; while
+        /// it is null the system picks the interface.
+        /// </summary>
+        public static string LocalAddress;
 
         private readonly int socketIndex;
         private readonly object sendLock = new object();
@@ -34,6 +41,11 @@ namespace CommLibrary
             port = int.Parse(addr.Substring(colon + 1));
         }
 
+        internal static TcpClient NewTcpClient()
+        {
+            return LocalAddress == null ? new TcpClient() : new TcpClient(new IPEndPoint(IPAddress.Parse(LocalAddress), 0));
+        }
+
         public override bool isConnected()
         {
             return tcp != null;
@@ -51,14 +63,16 @@ namespace CommLibrary
 
         private void Run(string addr, string host, int port)
         {
-            TcpClient client = new TcpClient();
+            TcpClient client = null;
             try
             {
+                client = NewTcpClient();
                 client.Connect(host, port);
             }
             catch (SocketException)
             {
-                client.Dispose();
+                // Refused, or the local address is gone.
+                client?.Dispose();
                 return;
             }
             tcp = client;
