@@ -30,7 +30,7 @@ namespace DCS_100
             MyMessager.Register("SYSLOCK", () => OnUI(() => MainTab.IsEnabled = false));
             MyMessager.Register("SYSUNLOCK", () => OnUI(() => MainTab.IsEnabled = true));
             MyMessager.Register("toMain", () => OnUI(() => MainTab.SelectedIndex = 0));
-            MyMessager.Register("ToDevice", () => OnUI(() => MainTab.SelectedIndex = 1));
+            MyMessager.Register("ToDevice", () => OnUI(() => MainTab.SelectedIndex = 0));
             MyMessager.Register("ToVote", () => OnUI(() => MainTab.SelectedIndex = 2));
             MyMessager.Register("version", () => OnUI(() => VersionLabel.Content =
                 SystemModel.GetInstance().OnConnected ? "Firmware " + MainData.DCS100data.FirmwareVersion : ""));
@@ -80,6 +80,7 @@ namespace DCS_100
 
         private void StartSignIn_Click(object sender, RoutedEventArgs e)
         {
+            ConferenceData.ConferenceAllMemberCount = DeviceData.OnlineMembers.Count;
             MainData.DCS100data.SendCMD_SignIn(true);
             MyMessager.Notify(StartSignIn);
         }

@@ -1020,6 +1020,7 @@ namespace DCS_100.Model
                                         M_eqEdit[k].eq_Filterindex = (Byte)l;
                                         M_eqEdit[k].eq_freqindex = Package[12 + i * 6] * 100 + Package[13 + i * 6];
                                     }
+                                    MainData.DCS100data.CheckEQParam(M_eqEdit);
 
                                     UpdateEQControlAllEvent?.Invoke();
                                 }
