@@ -501,6 +501,12 @@ namespace DCS_100.Model
                 {
                     if (this.OnConnected)
                     {
+                        // Later commands to the secondary unit go to the one that reported.
+                        if (ind == 0x0D || ind == 0x0E)
+                        {
+                            MinorData.MachineType = (byte)ind;
+                            MinorData.DeviceID = ind2;
+                        }
                         switch (cmd)
                         {
                             // These commands, and 0x49 and 0x46 below, are accepted and ignored.

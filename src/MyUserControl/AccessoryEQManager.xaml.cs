@@ -280,6 +280,14 @@ namespace DCS_100.MyUserControl {
 					SecondaryDeviceData.M_ChanelEdit.m_eqEdit[eqindex].eq_gainindex = (byte)fvalue;
 				}
 				else {
+					if (fvalue >= Final.PEQ_Q.Length) {
+						fvalue = Final.PEQ_Q.Length - 1;
+						spinner.Value = fvalue;
+					}
+					if (fvalue < 0) {
+						fvalue = 0;
+						spinner.Value = fvalue;
+					}
 					SecondaryDeviceData.M_ChanelEdit.m_eqEdit[eqindex].eq_qfactorindex = (byte)fvalue;
 				}
 				break;

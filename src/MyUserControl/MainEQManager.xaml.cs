@@ -85,6 +85,13 @@ namespace DCS_100.MyUserControl
             this.cbxeqType9.ItemsSource = FPStr;
             this.cbxeqType9.setSelectindex(0);
 
+            // Bands 0-7 take the filter types 0-2 that CheckEQParam accepts.
+            string[] bandTypes = { "Peak", "LSF", "HSF" };
+            foreach (TComboBox cbx in new[] { cbxeqType0, cbxeqType1, cbxeqType2, cbxeqType3, cbxeqType4, cbxeqType5, cbxeqType6, cbxeqType7 })
+            {
+                cbx.ItemsSource = bandTypes;
+            }
+
             //這是一個旁觀控制項事件等籌碼，若有需要依照迴圈指尋自己所需節點，請先做出判斷。
             TraverseChildrenControls mtcc = new TraverseChildrenControls();
             // GetChildren covers eqGrid only, which holds bands 0 to 7. The controls for bands 8

@@ -115,9 +115,33 @@ namespace Lib.Controls
             button.Click += (s, e) =>
             {
                 Value += step;
+                int last = LastIndex();
+                if (last >= 0)
+                {
+                    Value = Math.Max(0, Math.Min(last, Value));
+                }
                 onSpinValueClickChangeEvent?.Invoke(this, Value, UpeqType, iTag, e);
             };
             return button;
+        }
+
+        /// <summary>
+        /// Last index of the table this kind steps through: 301 frequencies, 101 Q values, 73
+        /// gains. -1 for the other kinds, which their owner bounds.
+        /// </summary>
+        private int LastIndex()
+        {
+            switch (UpeqType)
+            {
+                case EQFragType.EQ_Freq:
+                    return 300;
+                case EQFragType.EQ_QV:
+                    return 100;
+                case EQFragType.EQ_Gain:
+                    return 72;
+                default:
+                    return -1;
+            }
         }
     }
 
