@@ -61,14 +61,16 @@ namespace Program.Tests
             Assert.Equal(1, Int(admin, "PermissionLevel"));
 
             Assert.False(Db.InsertNewUser("Adminstrator", "other", "2"));
-            Assert.True(Db.InsertNewUser("clerk", "pw", "3"));
-            Assert.False(Db.InsertNewUser("clerk", "pw2", "3"));
-            int id = Int(Single(Db.Select(SQL.Table_Users, "Name", "clerk")), "UserID");
+            // Quotes in names and passwords are kept as typed.
+            Assert.True(Db.InsertNewUser("O'Hara", "it's", "3"));
+            Assert.False(Db.InsertNewUser("O'Hara", "pw2", "3"));
+            int id = Int(Single(Db.Select(SQL.Table_Users, "Name", "O'Hara")), "UserID");
+            Assert.Equal("it's", Single(Db.Select(SQL.Table_Users, "UserID", id))["Password"]);
 
-            Db.UpdateUserInfo(id, "clerk2", "secret", 5);
+            Db.UpdateUserInfo(id, "O'Hara2", "don't tell", 5);
             DataRow user = Single(Db.Select(SQL.Table_Users, "UserID", id));
-            Assert.Equal("clerk2", user["Name"]);
-            Assert.Equal("secret", user["Password"]);
+            Assert.Equal("O'Hara2", user["Name"]);
+            Assert.Equal("don't tell", user["Password"]);
             Assert.Equal(5, Int(user, "PermissionLevel"));
 
             Db.DeleteRowFromAllUserTable(id);
@@ -79,18 +81,18 @@ namespace Program.Tests
         [Fact]
         public void ConferenceKeepsItsRecords_RenamedAndDropped()
         {
-            const string name = "Meet";
+            const string name = "Bob's Meet";
             string[] suffixes = { "_Members", "_Result", "_Attendance", "_Files" };
-            Assert.True(Db.CreateConferenceMemberTable(name, "2024-05-01", "pw", "2"));
+            Assert.True(Db.CreateConferenceMemberTable(name, "2024-05-01", "p'w", "2"));
             Assert.False(Db.CreateConferenceMemberTable(name, "2025-01-01", "other", "3"));
             Assert.Superset(suffixes.Select(s => name + s).ToHashSet(), Db.GetAllTableName().ToHashSet());
 
             DataRow conference = Single(Db.Select(SQL.Table_Conferences, "Name", name));
-            Assert.Equal("pw", conference["Password"]);
+            Assert.Equal("p'w", conference["Password"]);
             Assert.Equal("2024-05-01", conference["Date"]);
             Assert.Equal(2, Int(conference, "Order"));
             Assert.Equal(suffixes.Select(s => name + s).ToArray(), OwnTables(conference));
-            Assert.Contains(Db.SelectAllConferencePassword().Rows.Cast<DataRow>(), r => (string)r["Name"] == name && (string)r["Password"] == "pw");
+            Assert.Contains(Db.SelectAllConferencePassword().Rows.Cast<DataRow>(), r => (string)r["Name"] == name && (string)r["Password"] == "p'w");
 
             Db.UpdateRecord(SQL.Table_Conferences, "Name", name, "TotalMember", 12);
             Db.UpdateRecord(SQL.Table_Conferences, "Name", name, "Attendances", 9);
@@ -100,13 +102,13 @@ namespace Program.Tests
             Assert.Equal("2024-05-01", basic["Date"]);
 
             Db.InsertNewAttendance(name + "_Attendance", 0, 0, 5, 12, 5, "p", "s", "e");
-            Db.InsertNewAttendance(name + "_Attendance", 1, 2, 10, 12, 9, "p2", "s2", "e2");
+            Db.InsertNewAttendance(name + "_Attendance", 1, 2, 10, 12, 9, "p2", "It's time", "e2");
             DataRow attendance = Single(Db.SelectAllRecord(name + "_Attendance"));
-            Assert.Equal(new object[] { 2L, 1L, "p2", "s2", "e2", 10L, 12L, 9L }, attendance.ItemArray);
+            Assert.Equal(new object[] { 2L, 1L, "p2", "It's time", "e2", 10L, 12L, 9L }, attendance.ItemArray);
 
-            Assert.True(Db.InsertNewFile(name + "_Files", "agenda.pptx", 1, "/x/agenda.pptx"));
+            Assert.True(Db.InsertNewFile(name + "_Files", "agenda.pptx", 1, "/Bob's/agenda.pptx"));
             Assert.False(Db.InsertNewFile(name + "_Files", "agenda.pptx", 2, "/y/agenda.pptx"));
-            Assert.Equal(new object[] { "agenda.pptx", 1L, "/x/agenda.pptx" }, Single(Db.SelectAllRecord(name + "_Files")).ItemArray);
+            Assert.Equal(new object[] { "agenda.pptx", 1L, "/Bob's/agenda.pptx" }, Single(Db.SelectAllRecord(name + "_Files")).ItemArray);
 
             Assert.True(Db.InsertNewResultOfVote(name + "_Result", "Budget", 60, 3, "prep", "start", "stop", 1));
             Assert.False(Db.InsertNewResultOfVote(name + "_Result", "Budget", 30, 4));
@@ -133,7 +135,7 @@ namespace Program.Tests
         [Fact]
         public void MembersJoinConferences_FRTablesArePreparedFromThem()
         {
-            const string name = "Assembly";
+            const string name = "Ann's Assembly";
             string members = name + SQL.Table_ConferenceMemberSuffix;
             Assert.True(Db.CreateConferenceMemberTable(name, "2024-06-01", "", "1"));
             Assert.True(Db.CreateConferenceMemberTable("Spare", "2024-06-02", "", "2"));
@@ -145,24 +147,24 @@ namespace Program.Tests
                 new[] { "BirthDate", "Gender", "Address", "HomePhone", "Notes", "PicturePath", "MemberType" }.Select(c => ann[c]).ToArray());
             int annId = Int(ann, "ID");
 
-            Db.UpdateMemberPictureRecord(annId, "new.png");
-            Assert.Equal("new.png", Single(Db.SelectMember(annId))["PicturePath"]);
+            Db.UpdateMemberPictureRecord(annId, "Ann's new.png");
+            Assert.Equal("Ann's new.png", Single(Db.SelectMember(annId))["PicturePath"]);
 
             Db.InsertNewMemberToConference(members, annId);
             Db.InsertNewMemberToConference(members, annId);
             DataRow joined = Single(Db.SelectConferenceMembers(members));
             Assert.Equal("Ann", joined["Name"]);
-            Assert.Equal("new.png", joined["PicturePath"]);
+            Assert.Equal("Ann's new.png", joined["PicturePath"]);
 
             MemberInformation info = new MemberInformation
             {
-                No = 7, Name = "Cid", Gender = 1, MemberType = 3, EthnicGroup = "E", Department = "D", Position = "P",
+                No = 7, Name = "Cid O'Neil", Gender = 1, MemberType = 3, EthnicGroup = "E", Department = "D", Position = "P",
                 Contact = "C", PicturePath = "c.png", SeatNumber = "A3", UnitID = "U9", Attendance = "1", VoteID = "V2"
             };
             Db.InsertNewMemberRecord(info, members);
             DataRow cid = Single(Db.SelectNewMember(members, "7"));
-            Assert.Equal(new object[] { 7L, "Cid", 1L, "E", "D", "P", "C", "c.png", "A3", "U9", "1", "V2", 3L }, cid.ItemArray.Skip(1).ToArray());
-            Assert.Equal("Cid", Single(Db.Select(members, "SeatNumber", "A3"))["Name"]);
+            Assert.Equal(new object[] { 7L, "Cid O'Neil", 1L, "E", "D", "P", "C", "c.png", "A3", "U9", "1", "V2", 3L }, cid.ItemArray.Skip(1).ToArray());
+            Assert.Equal("Cid O'Neil", Single(Db.Select(members, "SeatNumber", "A3"))["Name"]);
 
             Db.PrepareFRMemebrsTable(2);
             Db.PrepareFRMemebrsTable(1);
@@ -178,13 +180,13 @@ namespace Program.Tests
             Db.PrepareFRConferenceAttendanceTable(name + "_Attendance");
             Db.PrepareFRConferenceFilesTable(name + "_Files");
             Assert.Equal(members, Single(Db.SelectAllRecord(SQL.Table_FRConference))["ConferenceMember"]);
-            Assert.Equal(new[] { "Cid", "" }, Db.SelectAllRecord(SQL.Table_FRConferenceMember).Rows.Cast<DataRow>()
+            Assert.Equal(new[] { "Cid O'Neil", "" }, Db.SelectAllRecord(SQL.Table_FRConferenceMember).Rows.Cast<DataRow>()
                 .Select(r => r["Name"] as string ?? "").OrderByDescending(n => n).ToArray());
             Assert.Equal("R1", Single(Db.SelectAllRecord(SQL.Table_FRConferenceResult))["ResultName"]);
             Assert.Equal(2, Int(Single(Db.SelectAllRecord(SQL.Table_FRConferenceAttendance)), "Total"));
             Assert.Equal("/f.pdf", Single(Db.SelectAllRecord(SQL.Table_FRConferenceFiles))["FilePath"]);
 
-            Db.DeleteRow(members, "Name", "Cid");
+            Db.DeleteRow(members, "Name", "Cid O'Neil");
             Db.DeleteRow(members, "ID", annId);
             Assert.Equal(0, Db.TableAllRecordCount(members));
             Db.DeleteRowFromAllMemberTable(annId);

@@ -106,6 +106,16 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void QuickAckGoesOutTwiceWithItsChecksum()
+        {
+            MainData.DCS100data.Sendcmd_ACK_Quick();
+
+            byte[] ack = Frame(15, 0xFFFF, 0x1000, 0x1F);
+            Assert.Equal(ack, Unit.Next());
+            Assert.Equal(ack, Unit.Next());
+        }
+
+        [Fact]
         public void DiscussModeSwitchesToPageZeroFirstOnlyWhenOnAnotherPage()
         {
             CMDSender.PageIndex = 3;

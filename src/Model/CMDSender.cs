@@ -25,7 +25,7 @@ namespace DCS_100.Model
 
         static CMDSender()
         {
-            m_DataACK = new byte[15] { 0x01, 0x20, 0x03, 0x00, 0x0F, 0xFF, 0xFF, 0x10, 0x00, 0x00, 0x1F, 0x00, 0x00, 0x00, 0x40 };
+            m_DataACK = new byte[15] { 0x01, 0x20, 0x03, 0x00, 0x0F, 0xFF, 0xFF, 0x10, 0x00, 0x00, 0x1F, 0x00, 0x00, 0x62, 0x40 };
 
             // Maps a command byte to the device page it needs. 0x17 maps to page 0, while the
             // other camera commands map to page 7.
@@ -110,8 +110,8 @@ namespace DCS_100.Model
         /// </summary>
         public static void SendCMD_ACKQuick(Cilent mclient)
         {
-            // The stored frame goes out unchanged. Unlike SendCMD_ACK, no checksum is computed
-            // over it.
+            // The stored frame carries its checksum (0x62, the XOR of its other bytes) and goes out
+            // unchanged. Unlike SendCMD_ACK, no checksum is computed at send time.
             mclient?.sendByte(m_DataACK);
         }
 

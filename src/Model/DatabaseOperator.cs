@@ -80,6 +80,16 @@ namespace DCS_100.Model
 
         }
 
+        /// <summary>
+        /// Binds the values to @0, @1, ... in order. Null is bound as an empty text, which is what
+        /// a formatted statement stored for it.
+        /// </summary>
+        private static void AddValues(SQLiteCommand command, params object[] values)
+        {
+            for (int i = 0; i < values.Length; i++)
+                command.Parameters.AddWithValue("@" + i, values[i] ?? "");
+        }
+
         #endregion
 
         #region -- 初始化数据库 --
@@ -204,9 +214,10 @@ namespace DCS_100.Model
             string conferenceMemberName, string conferenceResultName, string conferenceAttendanceName, string conferenceFilesName)
         {
 
-            string insertCommand = string.Format(SQL.InsertConferenceInfo, tableName, password, date, order, conferenceMemberName, conferenceResultName, conferenceAttendanceName, conferenceFilesName);
+            string insertCommand = SQL.InsertConferenceInfo;
 
             SQLiteCommand InsertConferenceRecordCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, SQL.Table_Conferences, insertCommand), _MySQLiteConnection);
+            AddValues(InsertConferenceRecordCommand, tableName, password, date, order, conferenceMemberName, conferenceResultName, conferenceAttendanceName, conferenceFilesName);
             InsertConferenceRecordCommand.ExecuteNonQuery();
         }
 
@@ -217,9 +228,10 @@ namespace DCS_100.Model
         public void InsertNewMemberRecord(string name, string birthDate, string address = "null", string homePhone = "null", string notes = "null", int gender = 0,
             string picturePath = "null", int memberType = 0)
         {
-            string insertCommand = string.Format(SQL.InsertMemberInfo, name, birthDate, gender.ToString(), address, homePhone, notes, picturePath, memberType.ToString());
+            string insertCommand = SQL.InsertMemberInfo;
 
             SQLiteCommand InsertMemberRecordCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, SQL.Table_Members, insertCommand), _MySQLiteConnection);
+            AddValues(InsertMemberRecordCommand, name, birthDate, gender, address, homePhone, notes, picturePath, memberType);
             InsertMemberRecordCommand.ExecuteNonQuery();
         }
 
@@ -233,10 +245,11 @@ namespace DCS_100.Model
         public void InsertNewMemberRecord(int no,  string name, int gender, int memberType,string ethnicGroup = "", string department = "", string position = "",
             string contact = "", string picturePath = "", string seatNumber = "", string UnitID = "", string Attendance = "", string VoteID = "",string tableName = "")
         {
-            string insertCommand = string.Format(SQL.InsertNewMemberInfo, no.ToString(), name, gender.ToString(), ethnicGroup, department, position,
-                contact, picturePath, seatNumber, UnitID, Attendance, VoteID, memberType.ToString());
+            string insertCommand = SQL.InsertNewMemberInfo;
 
             SQLiteCommand InsertMemberRecordCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, insertCommand), _MySQLiteConnection);
+            AddValues(InsertMemberRecordCommand, no, name, gender, ethnicGroup, department, position,
+                contact, picturePath, seatNumber, UnitID, Attendance, VoteID, memberType);
             InsertMemberRecordCommand.ExecuteNonQuery();
         }
 
@@ -267,9 +280,10 @@ namespace DCS_100.Model
         {
             if (!this.ConfirmRecord("Name", userName, SQL.Table_Users))
             {
-                string insertCommand = string.Format(SQL.InsertUserInfo, userName, password, permissionLevel);
+                string insertCommand = SQL.InsertUserInfo;
 
                 SQLiteCommand InsertUserInfoCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, SQL.Table_Users, insertCommand), _MySQLiteConnection);
+                AddValues(InsertUserInfoCommand, userName, password, permissionLevel);
                 InsertUserInfoCommand.ExecuteNonQuery();
                 return true;
             }
@@ -297,10 +311,11 @@ namespace DCS_100.Model
 
             if (!ConfirmRecord("ResultName", resultName, tableName))
             {
-                string insertCommand = string.Format(SQL.InsertResultInfo, resultName, type, preparationSlogan, startSlogan,
-                    stopSlogan, voteTime, voteIndex);
+                string insertCommand = SQL.InsertResultInfo;
 
                 SQLiteCommand InsertResultInfoCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, insertCommand), _MySQLiteConnection);
+                AddValues(InsertResultInfoCommand, resultName, type, preparationSlogan, startSlogan,
+                    stopSlogan, voteTime, voteIndex);
                 InsertResultInfoCommand.ExecuteNonQuery();
                 return true;
             }
@@ -327,9 +342,10 @@ namespace DCS_100.Model
             SQLiteCommand removeCommand = new SQLiteCommand(string.Format("DELETE FROM [{0}]", tableName), _MySQLiteConnection);
             removeCommand.ExecuteNonQuery();
 
-            string insertCommand = string.Format(SQL.InsertAttendanceInfo, type, result, preparationSlogan, startSlogan, stopSlogan, signInTime, total, attendance);
+            string insertCommand = SQL.InsertAttendanceInfo;
 
             SQLiteCommand InsertAttendanceCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, insertCommand), _MySQLiteConnection);
+            AddValues(InsertAttendanceCommand, type, result, preparationSlogan, startSlogan, stopSlogan, signInTime, total, attendance);
             InsertAttendanceCommand.ExecuteNonQuery();
         }
 
@@ -346,9 +362,10 @@ namespace DCS_100.Model
 
             if (!ConfirmRecord("FileName", fileName, tableName))
             {
-                string insertCommand = string.Format(SQL.InsertFileInfo, fileName, type, filePath);
+                string insertCommand = SQL.InsertFileInfo;
 
                 SQLiteCommand InsertAttendanceCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, insertCommand), _MySQLiteConnection);
+                AddValues(InsertAttendanceCommand, fileName, type, filePath);
                 InsertAttendanceCommand.ExecuteNonQuery();
                 return true;
             }
@@ -368,9 +385,10 @@ namespace DCS_100.Model
             if (string.IsNullOrWhiteSpace(tableName) || string.IsNullOrWhiteSpace(No))
                 return null;
 
-            string whereCommand = string.Format(SQL.Equation_Number, "No", No);
+            string whereCommand = string.Format(SQL.Equation_Text, "No", 0);
 
             SQLiteCommand selectCommand = new SQLiteCommand(string.Format(SQL.SelectAppointedRecord, tableName, whereCommand), _MySQLiteConnection);
+            AddValues(selectCommand, No);
             SQLiteDataReader reader = selectCommand.ExecuteReader();
 
             //–数据存入DataTable
@@ -390,9 +408,10 @@ namespace DCS_100.Model
         /// <returns>DataTable类型</returns>
         public DataTable Select(string tableName, string selectType, string selectValue)
         {
-            string whereCommand = string.Format(SQL.Equation_Text, selectType, selectValue);
+            string whereCommand = string.Format(SQL.Equation_Text, selectType, 0);
 
             SQLiteCommand selectCommand = new SQLiteCommand(string.Format(SQL.SelectAppointedRecord, tableName, whereCommand), _MySQLiteConnection);
+            AddValues(selectCommand, selectValue);
             SQLiteDataReader reader = selectCommand.ExecuteReader();
 
             //–数据存入DataTable
@@ -691,9 +710,10 @@ namespace DCS_100.Model
         {
             string whereCommand = string.Format(SQL.Equation_Number, recordType, recordValue);
 
-            string updateCommand = string.Format(SQL.Equation_Text, updateType, updateValue);
+            string updateCommand = string.Format(SQL.Equation_Text, updateType, 0);
 
             SQLiteCommand updateRecordCommand = new SQLiteCommand(string.Format(SQL.UpdateRow, tableName, updateCommand, whereCommand), _MySQLiteConnection);
+            AddValues(updateRecordCommand, updateValue);
             updateRecordCommand.ExecuteNonQuery();
         }
 
@@ -707,11 +727,12 @@ namespace DCS_100.Model
         /// <param name="updateValue">目标被修改的字段值</param>
         public void UpdateRecord(string tableName, string recordType, string recordValue, string updateType, string updateValue)
         {
-            string whereCommand = string.Format(SQL.Equation_Text, recordType, recordValue);
+            string whereCommand = string.Format(SQL.Equation_Text, recordType, 0);
 
-            string updateCommand = string.Format(SQL.Equation_Text, updateType, updateValue);
+            string updateCommand = string.Format(SQL.Equation_Text, updateType, 1);
 
             SQLiteCommand updateRecordCommand = new SQLiteCommand(string.Format(SQL.UpdateRow, tableName, updateCommand, whereCommand), _MySQLiteConnection);
+            AddValues(updateRecordCommand, recordValue, updateValue);
             updateRecordCommand.ExecuteNonQuery();
         }
 
@@ -743,11 +764,12 @@ namespace DCS_100.Model
         /// <param name="updateValue">目标被修改的字段值</param>
         public void UpdateRecord(string tableName, string recordType, string recordValue, string updateType, int updateValue)
         {
-            string whereCommand = string.Format(SQL.Equation_Text, recordType, recordValue);
+            string whereCommand = string.Format(SQL.Equation_Text, recordType, 0);
 
             string updateCommand = string.Format(SQL.Equation_Number, updateType, updateValue);
 
             SQLiteCommand updateRecordCommand = new SQLiteCommand(string.Format(SQL.UpdateRow, tableName, updateCommand, whereCommand), _MySQLiteConnection);
+            AddValues(updateRecordCommand, recordValue);
             updateRecordCommand.ExecuteNonQuery();
         }
 
@@ -793,7 +815,8 @@ namespace DCS_100.Model
         /// <param name="permissionlevel">允许权限等级</param>
         public void UpdateUserInfo(int userID, string name, string password, int permissionlevel)
         {
-            SQLiteCommand updateCommand = new SQLiteCommand(string.Format(SQL.UpdateUserInfo, name, password, permissionlevel, userID), _MySQLiteConnection);
+            SQLiteCommand updateCommand = new SQLiteCommand(SQL.UpdateUserInfo, _MySQLiteConnection);
+            AddValues(updateCommand, name, password, permissionlevel, userID);
             updateCommand.ExecuteNonQuery();
         }
         #endregion
@@ -810,8 +833,9 @@ namespace DCS_100.Model
         {
             if (this.ConfirmRecord(columnName, rowValue, tableName))
             {
-                string whereCommand = string.Format(SQL.Equation_Text, columnName, rowValue);
+                string whereCommand = string.Format(SQL.Equation_Text, columnName, 0);
                 SQLiteCommand deleteCommand = new SQLiteCommand(string.Format(SQL.DeleteRow, tableName,whereCommand), _MySQLiteConnection);
+                AddValues(deleteCommand, rowValue);
                 deleteCommand.ExecuteNonQuery();
             }
         }
@@ -923,7 +947,8 @@ namespace DCS_100.Model
             SQLiteCommand removeCommand = new SQLiteCommand(string.Format("DELETE FROM [{0}]", SQL.Table_FRConference), _MySQLiteConnection);
             removeCommand.ExecuteNonQuery();
 
-            SQLiteCommand insertCommand = new SQLiteCommand(string.Format(SQL.InsertFRWithSelected, SQL.Table_FRConference, SQL.Table_Conferences, tableName), _MySQLiteConnection);
+            SQLiteCommand insertCommand = new SQLiteCommand(string.Format(SQL.InsertFRWithSelected, SQL.Table_FRConference, SQL.Table_Conferences), _MySQLiteConnection);
+            AddValues(insertCommand, tableName);
             insertCommand.ExecuteNonQuery();
         }
 

@@ -2,6 +2,7 @@ namespace DCS_100.Model
 {
     /// <summary>
     /// Table names, column lists and the statement templates that DatabaseOperator fills with string.Format.
+    /// Values are never formatted in: @0, @1, ... are parameters that DatabaseOperator binds in order.
     /// </summary>
     public static class SQL
     {
@@ -43,25 +44,25 @@ namespace DCS_100.Model
 
         public const string InsertRecord = "INSERT INTO [{0}] {1}";
         public const string InsertConferenceInfo = "([Name], [Password], [Date], [Order], [ConferenceMember], [ConferenceResult], [ConferenceAttendance], [ConferenceFiles]) "
-            + "VALUES ('{0}', '{1}', '{2}', '{3}', '{4}', '{5}', '{6}', '{7}')";
+            + "VALUES (@0, @1, @2, @3, @4, @5, @6, @7)";
         public const string InsertMemberInfo = "([Name], [BirthDate], [Gender], [Address], [HomePhone], [Notes], [PicturePath], [MemberType]) "
-            + "VALUES ('{0}', '{1}', {2}, '{3}', '{4}', '{5}', '{6}', {7})";
+            + "VALUES (@0, @1, @2, @3, @4, @5, @6, @7)";
         public const string InsertNewMemberInfo = "([No], [Name], [Gender], [EthnicGroup], [Department], [Position], [Contact], [PicturePath], [SeatNumber], [UnitID], "
-            + "[Attendance], [VoteID], [MemberType]) VALUES ({0}, '{1}', {2}, '{3}', '{4}', '{5}', '{6}', '{7}', '{8}', '{9}', '{10}', '{11}', {12})";
+            + "[Attendance], [VoteID], [MemberType]) VALUES (@0, @1, @2, @3, @4, @5, @6, @7, @8, @9, @10, @11, @12)";
         public const string InsertConferenceMember = "([ID]) VALUES ({0})";
-        public const string InsertUserInfo = "([Name], [Password], [PermissionLevel]) VALUES ('{0}', '{1}', '{2}')";
+        public const string InsertUserInfo = "([Name], [Password], [PermissionLevel]) VALUES (@0, @1, @2)";
         public const string InsertResultInfo = "([ResultName], [Type], [PreparationSlogan], [StartSlogan], [StopSlogan], [VoteTime], [VoteIndex]) "
-            + "VALUES ('{0}', {1}, '{2}', '{3}', '{4}', {5}, {6})";
+            + "VALUES (@0, @1, @2, @3, @4, @5, @6)";
         public const string InsertAttendanceInfo = "([Type], [Result], [PreparationSlogan], [StartSlogan], [StopSlogan], [SignInTime], [Total], [Attendance]) "
-            + "VALUES ({0}, {1}, '{2}', '{3}', '{4}', {5}, {6}, {7})";
-        public const string InsertFileInfo = "([FileName], [Type], [FilePath]) VALUES ('{0}', {1}, '{2}')";
+            + "VALUES (@0, @1, @2, @3, @4, @5, @6, @7)";
+        public const string InsertFileInfo = "([FileName], [Type], [FilePath]) VALUES (@0, @1, @2)";
         public const string InsertFRWithoutSelected = "INSERT INTO [{0}] SELECT * FROM [{1}]";
-        public const string InsertFRWithSelected = "INSERT INTO [{0}] SELECT * FROM [{1}] WHERE [Name] = '{2}'";
+        public const string InsertFRWithSelected = "INSERT INTO [{0}] SELECT * FROM [{1}] WHERE [Name] = @0";
 
         public const string Equation_Number = "[{0}] = {1}";
-        public const string Equation_Text = "[{0}] = '{1}'";
+        public const string Equation_Text = "[{0}] = @{1}";
         public const string UpdateRow = "UPDATE [{0}] SET {1} WHERE {2}";
-        public const string UpdateUserInfo = "UPDATE [" + Table_Users + "] SET [Name] = '{0}', [Password] = '{1}', [PermissionLevel] = {2} WHERE [UserID] = {3}";
+        public const string UpdateUserInfo = "UPDATE [" + Table_Users + "] SET [Name] = @0, [Password] = @1, [PermissionLevel] = @2 WHERE [UserID] = @3";
         public const string DeleteRow = "DELETE FROM [{0}] WHERE {1}";
 
         public const string SelectAllRecord = "SELECT * FROM [{0}]";

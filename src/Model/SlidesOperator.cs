@@ -93,7 +93,8 @@ namespace DCS_100.Model
         /// <summary>
         /// Closes any presentation this object holds, then opens the file read-only, untitled and
         /// without a window. Any earlier Open of the same path (cached or first time) is closed
-        /// again before the final Open, so the presentation that is used is always freshly opened.
+        /// and dropped from the cache before the final Open, so the presentation that is used is
+        /// always freshly opened.
         /// </summary>
         public void OpenPPT(string filepath)
         {
@@ -116,6 +117,7 @@ namespace DCS_100.Model
                 if (_objPresentation != null)
                 {
                     _objPresentation.Close();
+                    _PresentationsDictionary.Remove(filepath);
                 }
                 _objPresentation = _objPresentations.Open(filepath, MsoTriState.msoTrue, MsoTriState.msoTrue, MsoTriState.msoFalse);
                 _objSlides = _objPresentation.Slides;
@@ -123,6 +125,11 @@ namespace DCS_100.Model
                 // instead of asking PowerPoint again, so it must be reset on every open.
                 _SlideCount = _objSlides.Count;
                 PresentSlideIndex = 1;
+                // The thumbnails are the previous deck's; their bitmaps lock the pageN.bmp files
+                // that the new deck exports to.
+                foreach (Bitmap thumbnail in _Thumbnail.Values)
+                    thumbnail.Dispose();
+                _Thumbnail.Clear();
                 // Must run after _objSlides and _SlideCount are set, because SplitSlides sizes its
                 // array from _SlideCount.
                 _objSlideArray = SplitSlides();       //获取幻灯片文件 并拷贝为单页幻灯片文件【主要用来生成缩略图】
@@ -134,8 +141,10 @@ namespace DCS_100.Model
             catch (Exception ee)
             {
                 // On any failure the application quits and HasInitialPPT becomes false, so
-                // PPTClose then does nothing. _objApp keeps its reference.
-                _objApp.Quit();
+                // PPTClose then does nothing. _objApp is dropped, so the slide calls return their
+                // no-application results.
+                _objApp?.Quit();
+                _objApp = null;
                 HasInitialPPT = false;
             }           
         }
@@ -219,7 +228,7 @@ namespace DCS_100.Model
             {
                 try
                 {
-                    _objPresentation.Close();
+                    _objPresentation?.Close();
                     _objApp.Quit();
                 }
                 catch (Exception ex)
@@ -263,8 +272,10 @@ namespace DCS_100.Model
             // Kiosk type with looping off. Run returns the show window that is moved below.
             SlideShowWindow slideShowMainWindow = _objSlideShowSettings.Run();//此处Run会生成一个windows.PowerPoint.exe窗体 并 将其保存在SlideShowMainWindow当中
             #region 用于移动幻灯片 窗口
-            // VNone and V2003 return here, before the GotoSlide at the end. Every other version
-            // needs at least two screens, because AllScreens[1] is indexed.
+            // VNone and V2003 return here, before the GotoSlide at the end, and so does every other
+            // version on one screen: the window is placed on AllScreens[1].
+            if (System.Windows.Forms.Screen.AllScreens.Length < 2)
+                return;
             switch (OfficeData.OfficeVersion)
             {
                 case OfficeVersion.VNone:
@@ -385,7 +396,7 @@ namespace DCS_100.Model
         {
             string filename = string.Format("{0}.bmp", name.ToString());
             _objSlideArray[0].Export(path, "bmp", 1200, 900);
-            Bitmap bitmap = new Bitmap(AppDomain.CurrentDomain.BaseDirectory + filename);            
+            Bitmap bitmap = new Bitmap(path);
             return bitmap;
         }
         /// <summary>	

@@ -4,6 +4,7 @@ using Spire.Presentation;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 
@@ -127,7 +128,7 @@ namespace DCS_100.Model
         /// </summary>
         private RunInformation CreateRunInfo(string content, System.Drawing.Color color, float fontSize, TriState isItalic, TriState isBold, TextFont textFont, float offsetX, float offsetY, float width, float height)
         {
-            RunInformation info = new RunInformation() { Text = content, FontSize = (int)fontSize, Width = width, Height = height };
+            RunInformation info = new RunInformation() { Text = content, FontSize = (int)fontSize, OffsetX = offsetX, OffsetY = offsetY, Width = width, Height = height };
             if (isItalic != TriState.Null)
                 info.FontStyle = (isItalic == TriState.True) ? System.Windows.FontStyles.Italic : System.Windows.FontStyles.Normal;
             if (isBold != TriState.Null)
@@ -150,9 +151,9 @@ namespace DCS_100.Model
             Presentation presentation = new Presentation();
             presentation.LoadFromFile(presentationFile);
 
-            // slideIndex is zero-based. Shapes[1] is the slide's second shape; if it is not a
-            // SlidePicture, picture is null and the next line throws.
-            SlidePicture picture = presentation.Slides[slideIndex].Shapes[1] as SlidePicture;
+            // slideIndex is zero-based. The slide's first picture is read, wherever it stands among
+            // the shapes; a slide without one throws.
+            SlidePicture picture = presentation.Slides[slideIndex].Shapes.OfType<SlidePicture>().First();
             float pic_left = picture.Left;
             float pic_top = picture.Top;
 
@@ -162,6 +163,7 @@ namespace DCS_100.Model
             // Also writes the image to a fixed file name relative to the current working
             // directory, overwriting it on each call.
             image.Save(@"12747.jpg");
+            presentation.Dispose();
             return image;
         }
 	}

@@ -12,6 +12,11 @@ namespace DCS_100.MyInformations.PPT
 
         public int FontSize { get; set; }
 
+        // The shape's position on the slide.
+        public double OffsetX { get; set; }
+
+        public double OffsetY { get; set; }
+
         public double Width { get; set; }
 
         public double Height { get; set; }
