@@ -31,7 +31,7 @@ namespace DCS_100
             }
             catch (Exception e)
             {
-
+                DCS_100.BasicClass.Log.WriteLogToFile(e.ToString());
             }
         }
         #endregion
@@ -51,6 +51,8 @@ namespace DCS_100
                 if (_worker == null)
                 {
                     _threadSwitch = true;
+                    // A Continue or Stop that found no worker waiting left the event set.
+                    _resetEvent.Reset();
                     // Run raises the event once and then the thread ends; _worker stays set until
                     // Stop, so Start does not create another thread before then.
                     _worker = new Thread(Run);
@@ -140,8 +142,7 @@ namespace DCS_100
             var Main = new MainWindow();
             var minor = new MinorWindow();
 
-            // Only one or two screens are handled; with any other count no window is shown or
-            // registered.
+            // One screen holds both windows; with two or more, the minor window goes to the second.
             if (listScreens.Count() == 1)
             {
                 var mainScreen = System.Windows.Forms.Screen.AllScreens[0];
@@ -158,7 +159,7 @@ namespace DCS_100
                 DCS_100.Model.SystemModel.GetInstance().MinorWindow = minor;
                 DCS_100.Model.SystemModel.GetInstance().MyPlayWindow = minor;
             }
-            else if (listScreens.Count() == 2)
+            else if (listScreens.Count() >= 2)
             {
                 var mainScreen = System.Windows.Forms.Screen.AllScreens[0];
                 var minorScreen = System.Windows.Forms.Screen.AllScreens[1];

@@ -149,10 +149,12 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void EqAdjustAndVolumeWaitForTheConnectionAndSendOnlyTheNewest()
+        public void EqAdjustAndVolumeWaitForTheConnectionAndSendTheNewestOfEachBand()
         {
             UseSerial();
             var eq = MainData.DCS100data.m_ChanelEdit.m_eqEdit;
+            eq[3].eq_gainindex = 18;
+            MainData.DCS100data.Sendcmd_EQAdjust(3);
             eq[3].eq_gainindex = 20;
             MainData.DCS100data.Sendcmd_EQAdjust(3);
             eq[8].eq_Filterindex = 2;
@@ -168,9 +170,11 @@ namespace Program.Tests
             Connected(true);
 
             // EQ first, on page 3: band 8 in slot 1, filter 2 + 3, frequency 2|57, Q, gain 40 - 12,
-            // bypass, then the serial at bytes 18-22. Volume on the next tick, back on page 0.
+            // bypass, then the serial at bytes 18-22; then band 3's newest change (slot 5, flat
+            // frequency 140, gain 20 - 12). Volume on the next tick, back on page 0.
             Assert.Equal(Switch(3), Unit.Next());
             Assert.Equal(Frame(25, 12, 0x1000, 0x54, WithSerial(7, 1, 5, 2, 57, 50, 28, 1)), Unit.Next());
+            Assert.Equal(Frame(25, 12, 0x1000, 0x54, WithSerial(7, 5, 0, 1, 40, 35, 8, 0)), Unit.Next());
             Assert.Equal(Switch(0), Unit.Next());
             Assert.Equal(Frame(15, 12, 0x1000, 0x42, 11, 22), Unit.Next());
             Connected(false);
@@ -227,11 +231,23 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void MinorCompressorSettingWaitsForTheConnectionAndSendsOnlyTheNewest()
+        public void MinorSettingsWaitForTheConnectionAndSendTheNewestOfEach()
         {
             MinorData.MachineType = 0x0D;
             MinorData.DeviceID = 0x0102;
             var minor = MinorData.SecondaryDeviceData;
+            var peq = minor.M_ChanelEdit.m_eqEdit;
+            minor.M_ChanelEdit.eqAll_bypas = 0;
+            peq[0].eq_freqindex = 4;
+            peq[0].eq_qfactorindex = 6;
+            peq[2].eq_freqindex = 9;
+            peq[2].eq_qfactorindex = 11;
+            peq[0].eq_gainindex = 3;
+            minor.SendCMD_PEQSetting(0);
+            peq[0].eq_gainindex = 5;
+            minor.SendCMD_PEQSetting(0);
+            peq[2].eq_gainindex = 7;
+            minor.SendCMD_PEQSetting(2);
             var limit = new Lib.Controls.LimitEdit { limit_bypas = 1, limit_attack = 9, limit_release = 9, limit_threshold = 9, limit_ratio = 9, limit_gain = 9 };
             minor.SendCMD_CompressorSetting(limit);
             limit = new Lib.Controls.LimitEdit { limit_bypas = 0, limit_attack = 0x105, limit_release = 30, limit_threshold = 12, limit_ratio = 7, limit_gain = 3 };
@@ -240,7 +256,10 @@ namespace Program.Tests
 
             Connected(true);
 
-            // Bypass, attack (low byte), release, threshold, ratio, gain.
+            // PEQ: all-bypass, band, gain, frequency, Q, newest band first. Compressor: bypass,
+            // attack (low byte), release, threshold, ratio, gain.
+            Assert.Equal(Frame(18, 0x0D, 0x0102, 0x6D, 0, 2, 7, 9, 11), Unit.Next());
+            Assert.Equal(Frame(18, 0x0D, 0x0102, 0x6D, 0, 0, 5, 4, 6), Unit.Next());
             Assert.Equal(Frame(19, 0x0D, 0x0102, 0x6E, 0, 5, 30, 12, 7, 3), Unit.Next());
             Connected(false);
             AssertNothingElseSent();

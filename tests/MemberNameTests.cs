@@ -47,6 +47,7 @@ namespace Program.Tests
                 connection.DeviceName = c.DeviceName;
                 // Member orders its items this way.
                 Assert.Equal(new[] { c, a, b }, new[] { b, c, a }.OrderBy(d => d));
+                Assert.Equal(0, c.CompareTo(c));
             }
             finally
             {

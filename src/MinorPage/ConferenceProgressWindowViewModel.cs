@@ -739,12 +739,14 @@ namespace DCS_100.MinorPage
     #endregion
 
     /// <summary>
-    /// Handler for the "Lanuage" message: reloads the slogans in the current language, choosing by
-    /// ConferenceData.DuringVoting rather than this view model's flag. After the end, the pie is
-    /// rebuilt so the slice titles change language too.
+    /// Handler for the "Lanuage" message: reloads the vote slogans in the current language,
+    /// choosing by ConferenceData.DuringVoting rather than this view model's flag. After the end,
+    /// the pie is rebuilt so the slice titles change language too. A sign-in keeps its own slogans.
     /// </summary>
     public void ChangeSlogan()
     {
+        if (DuringSigningIn)
+            return;
         if (ConferenceData.DuringVoting == false && End == false)
         {
             SloganString = LocalizationManager.GetString("vote_prepare_S");

@@ -3,6 +3,7 @@ using DCS_100.Model;
 using Lib.Controls;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Threading;
 using LocalizationLib;
@@ -108,10 +109,11 @@ namespace DCS_100.MyDatas
         Stack<Byte[]> _EQStack = new Stack<byte[]>();
 
         /// <summary>
-        /// Runs every 80 ms, and only while connected. It sends at most one command per tick, with
-        /// EQ ahead of volume, so a pending volume change waits for a tick with no EQ entry. Pop
-        /// takes the newest entry and Clear drops the rest, so only the latest queued change goes
-        /// out, whichever band the older ones were for.
+        /// Runs every 80 ms, and only while connected. It sends one kind of command per tick, with
+        /// EQ ahead of volume, so a pending volume change waits for a tick with no EQ entry. The
+        /// newest queued change of each EQ band goes out and the older ones are dropped; of the
+        /// volume changes only the newest goes out. The stacks are pushed from the UI thread, so
+        /// they are only touched under their lock.
         /// </summary>
         void SendTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -119,21 +121,29 @@ namespace DCS_100.MyDatas
 
             if (SendReady)
             {
-                if (_EQStack.Count != 0)
+                lock (_EQStack)
                 {
-                    CMDSender.SendCMD_EQAdjust(Client(), _EQStack.Pop(), MainData.devProvision);
-                    SendReady = false;
-                    _EQStack.Clear();
+                    if (_EQStack.Count != 0)
+                    {
+                        // d[0] is the band's slot; the stack lists newest first.
+                        foreach (Byte[] d in _EQStack.GroupBy(p => p[0]).Select(g => g.First()))
+                            CMDSender.SendCMD_EQAdjust(Client(), d, MainData.devProvision);
+                        SendReady = false;
+                        _EQStack.Clear();
+                    }
                 }
             }
 
             if (SendReady)
             {
-                if (_VolumnStack.Count != 0)
+                lock (_VolumnStack)
                 {
-                    CMDSender.SendCMD_VolumeChange(Client(), _VolumnStack.Pop());
-                    SendReady = false;
-                    _VolumnStack.Clear();
+                    if (_VolumnStack.Count != 0)
+                    {
+                        CMDSender.SendCMD_VolumeChange(Client(), _VolumnStack.Pop());
+                        SendReady = false;
+                        _VolumnStack.Clear();
+                    }
                 }
             }
         }
@@ -365,7 +375,8 @@ namespace DCS_100.MyDatas
         public void Sendcmd_volumechange(int MonitorVol,int SpeakerVol)
         {
             Byte[] d = { (Byte)MonitorVol, (Byte)SpeakerVol };
-            _VolumnStack.Push(d);
+            lock (_VolumnStack)
+                _VolumnStack.Push(d);
         }
 
         public void Sendcmd_discusschange(int Current_Allow_Num)
@@ -417,7 +428,8 @@ namespace DCS_100.MyDatas
             if (eqindex == 0) eqindex = 1;
             else if (eqindex == 1) eqindex = 0;
             d[0] = (Byte)eqindex;
-            _EQStack.Push(d);
+            lock (_EQStack)
+                _EQStack.Push(d);
         }
 
         public void Sendcmd_EQLoad()

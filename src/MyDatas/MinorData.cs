@@ -5,6 +5,7 @@ using FFT;
 using LocalizationLib;
 using VersionLib;
 using System.Collections.Generic;
+using System.Linq;
 using System.Timers;
 using System.Windows;
 
@@ -63,17 +64,25 @@ namespace DCS_100.MyDatas
 
         private void SendTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            if (_PEQStack.Count != 0)
+            // The stacks are pushed from the UI thread, so they are only touched under their lock.
+            lock (_PEQStack)
             {
-                var param = _PEQStack.Pop();
-                CMDSender.SendCMD_PEQSetting(this.Client(), param, MachineType, DeviceID);
-                _PEQStack.Clear();
+                if (_PEQStack.Count != 0)
+                {
+                    // The newest setting of each band (param[1]); the stack lists newest first.
+                    foreach (var param in _PEQStack.GroupBy(p => p[1]).Select(g => g.First()))
+                        CMDSender.SendCMD_PEQSetting(this.Client(), param, MachineType, DeviceID);
+                    _PEQStack.Clear();
+                }
             }
-            if (_COMPStack.Count != 0)
+            lock (_COMPStack)
             {
-                var param = _COMPStack.Pop();
-                CMDSender.SendCMD_CompressorSetting(this.Client(), param, MachineType, DeviceID);
-                _COMPStack.Clear();
+                if (_COMPStack.Count != 0)
+                {
+                    var param = _COMPStack.Pop();
+                    CMDSender.SendCMD_CompressorSetting(this.Client(), param, MachineType, DeviceID);
+                    _COMPStack.Clear();
+                }
             }
         }
 
@@ -147,7 +156,8 @@ namespace DCS_100.MyDatas
             param[3] = (byte)limitEdit.limit_threshold;
             param[4] = (byte)limitEdit.limit_ratio;
             param[5] = (byte)limitEdit.limit_gain;
-            _COMPStack.Push(param);
+            lock (_COMPStack)
+                _COMPStack.Push(param);
         }
 
         public void SendCMD_PEQLoad()
@@ -175,7 +185,8 @@ namespace DCS_100.MyDatas
             param[2] = (byte)this.M_ChanelEdit.m_eqEdit[index].eq_gainindex;
             param[3] = (byte)this.M_ChanelEdit.m_eqEdit[index].eq_freqindex;
             param[4] = this.M_ChanelEdit.m_eqEdit[index].eq_qfactorindex;
-            _PEQStack.Push(param);
+            lock (_PEQStack)
+                _PEQStack.Push(param);
         }
 
         public void SendCMD_PEQRecall(byte[] data)

@@ -97,16 +97,16 @@ namespace DCS_100.MyInformations
         }
 
         /// <summary>
-        /// The device whose name matches the current connection sorts first. The rest sort by ID
-        /// ascending.
+        /// The device whose name matches the current connection sorts first. The rest, and a device
+        /// compared with one of the same name, sort by ID ascending.
         /// </summary>
         public int CompareTo(DeviceInfo other)
         {
-            if (this.DeviceName == SystemModel.GetInstance().ConnectionModel.DeviceName)
+            if (this.DeviceName == SystemModel.GetInstance().ConnectionModel.DeviceName && other.DeviceName != this.DeviceName)
             {
                 return -1;
             }
-            else if (other.DeviceName == SystemModel.GetInstance().ConnectionModel.DeviceName) {
+            else if (other.DeviceName == SystemModel.GetInstance().ConnectionModel.DeviceName && other.DeviceName != this.DeviceName) {
                 return 1;
             }
             int Self = this.ID;

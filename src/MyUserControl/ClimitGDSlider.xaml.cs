@@ -65,7 +65,7 @@ namespace DCS_100.MyUserControl
         private void ClimitGDSlider_UpdateCompressorEvent(LimitEdit limitEdit)
         {
             // The device flag is inverted: a limit_bypas of 0 means bypassed.
-            _Bypass = MinorData.SecondaryDeviceData.LimitEdit.limit_bypas == 0;
+            _Bypass = limitEdit.limit_bypas == 0;
             RefreshControl(_Bypass, _AllBypass);
             SetLimitData(limitEdit);
         }
@@ -147,9 +147,9 @@ namespace DCS_100.MyUserControl
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
-                var isBypass = bypass;
-                // While bypassed, editing, Flat, Save and Load are all disabled, and the switcher
-                // shows the bypass state.
+                var isBypass = bypass || allBypass;
+                // While bypassed, or all bypassed, editing, Flat, Save and Load are all disabled,
+                // and the switcher shows the bypass state.
                 this.rightNoiseControl1.IsEnabled = !isBypass;
                 this.bypassBtn.IsSelected = isBypass;
                 this.FlatBtn.IsEnabled = !isBypass;

@@ -399,6 +399,8 @@ namespace DCS_100.MyUserControl
             {
                 if (RecordSign)
                 {
+                    // Each recording counts from zero.
+                    i = 0;
                     RecordTimer.Start();
                     record_sign2.Fill = new SolidColorBrush(Colors.LightBlue);
                     MusicPause.IsEnabled = false;
@@ -563,7 +565,7 @@ namespace DCS_100.MyUserControl
                 }
                 AttachedPropertys.RotationProperty.SetAngle(monitorVol, temp[1]);
                 DataBinding.GetDataBinding().MonitorVol = temp[1];
-                VolControl.Value = temp[1];
+                MVolControl.Value = temp[1];
 
             }
             VolSign[2] = false;
@@ -595,7 +597,7 @@ namespace DCS_100.MyUserControl
             }
             AttachedPropertys.RotationProperty.SetAngle(speakerVol, temp[0]);
             DataBinding.GetDataBinding().SpeakerVol = temp[0];
-            MVolControl.Value = temp[0];
+            VolControl.Value = temp[0];
             VolSign[2] = false;
         }
         /// <summary>
@@ -622,7 +624,7 @@ namespace DCS_100.MyUserControl
             }
             AttachedPropertys.RotationProperty.SetAngle(monitorVol, temp[1]);
             DataBinding.GetDataBinding().MonitorVol = temp[1];
-            VolControl.Value = temp[1];
+            MVolControl.Value = temp[1];
             VolSign[2] = false;
         }
 
@@ -934,6 +936,7 @@ namespace DCS_100.MyUserControl
                     UIDataBinding.FileCurrentTime = 0;
                     UIDataBinding.FileTotalTime = 0;
                     UIDataBinding.MusicProgress = 2;
+                    MusicControlRow.Opacity = USBExist ? 1 : 0.5;
                     MusicPause.IsEnabled = true;
                     MusicStart.IsEnabled = true;
                     MusicStop.IsEnabled = true;

@@ -589,6 +589,9 @@ namespace DCS_100.MyUserControl
                         new ThreadStart(() =>
                         {
                             this.SetEntireEnabledStatus(sts);
+                            // As in RefreshControl, each band then takes its own bypass and type.
+                            for (int i = 0; i < 10; i++)
+                                this.UpdateGUI_withEqindex(i);
                         }));
         }
 

@@ -101,23 +101,28 @@ namespace DCS_100.MyUserControl
         private void Compressor_ValueChangedEvent(MyCustomControl.JSpinner spinner, int value)
         {
             // Tag is the Int32 set in the XAML: 0 threshold, 1 ratio, 2 attack, 3 release, 4
-            // boost. The (byte) casts assume each index fits in 0..255.
+            // boost. The (byte) casts assume each index fits in 0..255. Each text box follows its
+            // spinner, as in setLimitData_fresh; ratio has none.
             switch (spinner.Tag)
             {
                 case 0:
                     glimtData.limit_threshold = (byte)value;
+                    text_Threshold.Text = Final.COMPThresholdStrings[value];
                     break;
                 case 1:
                     glimtData.limit_ratio = (byte)value;
                     break;
                 case 2:
                     glimtData.limit_attack = (byte)value;
+                    text_Attack.Text = Final.COMPAttacks[value];
                     break;
                 case 3:
                     glimtData.limit_release = (byte)value;
+                    text_Release.Text = Final.COMPReleases[value];
                     break;
                 case 4:
                     glimtData.limit_gain = (byte)value;
+                    text_Boost.Text = Final.CompBoost[value].ToString();
                     break;
             }
             // Raised even when the tag matches no case.
