@@ -394,7 +394,6 @@ namespace DCS_100.Model
 
         public Bitmap GetSingleThumbnail(string name, string path)
         {
-            string filename = string.Format("{0}.bmp", name.ToString());
             _objSlideArray[0].Export(path, "bmp", 1200, 900);
             Bitmap bitmap = new Bitmap(path);
             return bitmap;
