@@ -17,9 +17,9 @@ namespace Program.Tests
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".combin");
             try
             {
-                Assert.False(MyFileOperator.IsFileInUse(path));
+                Assert.False(MyFileOperator.CanOpenExclusively(path));
                 Serializer.SaveBinFile(saved, path);
-                Assert.True(MyFileOperator.IsFileInUse(path));
+                Assert.True(MyFileOperator.CanOpenExclusively(path));
 
                 LimitEdit read = Serializer.ReadBinFile(path) as LimitEdit;
                 Assert.NotNull(read);

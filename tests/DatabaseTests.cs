@@ -166,8 +166,8 @@ namespace Program.Tests
             Assert.Equal(new object[] { 7L, "Cid O'Neil", 1L, "E", "D", "P", "C", "c.png", "A3", "U9", "1", "V2", 3L }, cid.ItemArray.Skip(1).ToArray());
             Assert.Equal("Cid O'Neil", Single(Db.Select(members, "SeatNumber", "A3"))["Name"]);
 
-            Db.PrepareFRMemebrsTable(2);
-            Db.PrepareFRMemebrsTable(1);
+            Db.PrepareFRMembersTable(2);
+            Db.PrepareFRMembersTable(1);
             Assert.Equal("Bob", Single(Db.SelectAllRecord(SQL.Table_FRMembers))["Name"]);
 
             Assert.True(Db.InsertNewResultOfVote(name + "_Result", "R1", 30, 1));

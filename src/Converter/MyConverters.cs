@@ -9,7 +9,7 @@ namespace DCS_100.Converter
         /// <summary>
         /// Volume level (0..30) to the text under its dial.
         /// </summary>
-        public static readonly IValueConverter VolumeValeConverter = new VolumeLabelConverter();
+        public static readonly IValueConverter VolumeValueConverter = new VolumeLabelConverter();
 
         /// <summary>
         /// Seconds to m:ss, e.g. 125 to "2:05".

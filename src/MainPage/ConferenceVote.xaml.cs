@@ -127,7 +127,7 @@ namespace DCS_100.MainPage
             saveLog();
         }
 
-        public void caculateDatas()
+        public void calculateDatas()
         {
             // Cleared first, so each export holds exactly one data row.
             mListData.Clear();
@@ -144,7 +144,7 @@ namespace DCS_100.MainPage
             dt.Columns.Add("Agree Vote", typeof(string));
             dt.Columns.Add("Disagree Vote", typeof(string));
             dt.Columns.Add("Abstain Vote", typeof(string));
-            caculateDatas();
+            calculateDatas();
 
             DataRow dr = dt.NewRow();
             foreach (VoteStatus voteItem in mListData)

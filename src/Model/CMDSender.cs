@@ -645,9 +645,9 @@ namespace DCS_100.Model
             SendCMD_PRIMARY(mclient, machineType, deviceID, length, 0x7A, "RecordUser", data);
         }
         /// <summary>
-        /// Minor SubDevice Volumn/0x45
+        /// Minor SubDevice Volume/0x45
         /// </summary>
-        public static void SendCMD_MinorVolumn(Cilent mclient, byte[] data, byte machineType, int deviceID)
+        public static void SendCMD_MinorVolume(Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
             SendCMD_PRIMARY(mclient, machineType, deviceID, 0x0E, 0x45, "Minor Volumn", data);
         }

@@ -1483,7 +1483,7 @@ namespace DCS_100.Model
                             #region 0x45 返回从机音量值
                             case 0x45:
                                 {
-                                    DeviceData.MinorDeiceVolumeValue = Package[11];
+                                    DeviceData.MinorDeviceVolumeValue = Package[11];
                                     ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.NewMinorVolume);
                                 }
                                 break;

@@ -57,7 +57,7 @@ namespace DCS_100.Model
 
             if (File.Exists(_MyDatabaseName))
             {
-                if (!MyFileOperator.IsFileInUse(_MyDatabaseName))
+                if (!MyFileOperator.CanOpenExclusively(_MyDatabaseName))
                     System.Environment.Exit(-1);
             }
             else
@@ -72,7 +72,7 @@ namespace DCS_100.Model
         private void ConnectDatabase()
         {
 
-            if (MyFileOperator.IsFileInUse(_MyDatabaseName))
+            if (MyFileOperator.CanOpenExclusively(_MyDatabaseName))
             {
                 _MySQLiteConnection = new SQLiteConnection(string.Format(SQL.ConnectionCommand, _MyDatabaseName));
                 _MySQLiteConnection.Open();
@@ -956,7 +956,7 @@ namespace DCS_100.Model
         /// 准备可选成员表
         /// </summary>
         /// <param name="memberType">成员类型</param>
-        public void PrepareFRMemebrsTable(int memberType) {
+        public void PrepareFRMembersTable(int memberType) {
 
             SQLiteCommand removeCommand = new SQLiteCommand(string.Format("DELETE FROM [{0}]", SQL.Table_FRMembers), _MySQLiteConnection);
             removeCommand.ExecuteNonQuery();

@@ -6,10 +6,10 @@ namespace DCS_100.Model
     public static class MyFileOperator
     {
         /// <summary>
-        /// True when the file exists and can be opened for exclusive use (nobody else holds it),
-        /// despite the name; callers go on when it is true.
+        /// True when the file exists and can be opened for exclusive use (nobody else holds it);
+        /// callers go on when it is true.
         /// </summary>
-        public static bool IsFileInUse(string path)
+        public static bool CanOpenExclusively(string path)
         {
             if (!File.Exists(path))
             {

@@ -51,7 +51,7 @@ namespace DCS_100.Model
             }
         }
 
-        public static void DeserializtionPropertyHelper(SerializationInfo info, object obj)
+        public static void DeserializationPropertyHelper(SerializationInfo info, object obj)
         {
             foreach (SerializationEntry entry in info)
             {

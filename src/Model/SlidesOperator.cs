@@ -253,7 +253,7 @@ namespace DCS_100.Model
                 //释放对象资源
                 System.GC.Collect();
                 HasInitialPPT = false;
-                ConferenceData.PresentDispalyingSlide = string.Empty;
+                ConferenceData.PresentDisplayingSlide = string.Empty;
             }
         }
         #endregion

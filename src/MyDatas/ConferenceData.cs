@@ -7,7 +7,7 @@ namespace DCS_100.MyDatas
     {
         public static string PresentConferenceName { get; set; }
 
-        public static string PresentDispalyingSlide { get; set; }
+        public static string PresentDisplayingSlide { get; set; }
 
         public static int ConferenceAllMemberCount { get; set; }
 

@@ -24,7 +24,7 @@ namespace DCS_100.MyDatas
 
         public static int PriorityDevice { get; set; }
 
-        public static int MinorDeiceVolumeValue { get; set; }
+        public static int MinorDeviceVolumeValue { get; set; }
 
         public static bool IsAllSilent { get; set; }
 

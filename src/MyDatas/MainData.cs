@@ -105,7 +105,7 @@ namespace DCS_100.MyDatas
         System.Timers.Timer SendTimer = new System.Timers.Timer(80);
         bool SendReady = false;
 
-        Stack<Byte[]> _VolumnStack = new Stack<byte[]>();
+        Stack<Byte[]> _VolumeStack = new Stack<byte[]>();
         Stack<Byte[]> _EQStack = new Stack<byte[]>();
 
         /// <summary>
@@ -136,13 +136,13 @@ namespace DCS_100.MyDatas
 
             if (SendReady)
             {
-                lock (_VolumnStack)
+                lock (_VolumeStack)
                 {
-                    if (_VolumnStack.Count != 0)
+                    if (_VolumeStack.Count != 0)
                     {
-                        CMDSender.SendCMD_VolumeChange(Client(), _VolumnStack.Pop());
+                        CMDSender.SendCMD_VolumeChange(Client(), _VolumeStack.Pop());
                         SendReady = false;
-                        _VolumnStack.Clear();
+                        _VolumeStack.Clear();
                     }
                 }
             }
@@ -375,8 +375,8 @@ namespace DCS_100.MyDatas
         public void Sendcmd_volumechange(int MonitorVol,int SpeakerVol)
         {
             Byte[] d = { (Byte)MonitorVol, (Byte)SpeakerVol };
-            lock (_VolumnStack)
-                _VolumnStack.Push(d);
+            lock (_VolumeStack)
+                _VolumeStack.Push(d);
         }
 
         public void Sendcmd_discusschange(int Current_Allow_Num)

@@ -234,9 +234,9 @@ namespace DCS_100.MyDatas
             CMDSender.SendCMD_COMPAllBypass(this.Client(), data, MachineType, DeviceID);
         }
 
-        public void SendCMD_MinorVolumn(byte data)
+        public void SendCMD_MinorVolume(byte data)
         {
-            CMDSender.SendCMD_MinorVolumn(this.Client(), new byte[] { data }, MachineType, DeviceID);
+            CMDSender.SendCMD_MinorVolume(this.Client(), new byte[] { data }, MachineType, DeviceID);
         }
 
         public void SavePEQ()
@@ -265,7 +265,7 @@ namespace DCS_100.MyDatas
         public void LoadPEQ()
         {
             var result = MyDirectoryOperator.OpenFileDialog("eqbin", "SecondaryPEQ");
-            if (MyFileOperator.IsFileInUse(result))
+            if (MyFileOperator.CanOpenExclusively(result))
             {
                 ChannelEdit channelEdit = Serializer.ReadBinFile(result) as ChannelEdit;
                 for (int i = 0; i < 4; i++)
@@ -311,7 +311,7 @@ namespace DCS_100.MyDatas
         public void LoadCompressor()
         {
             var result = MyDirectoryOperator.OpenFileDialog("combin", "SecondaryCompressor");
-            if (MyFileOperator.IsFileInUse(result))
+            if (MyFileOperator.CanOpenExclusively(result))
             {
                 MyInformations.LimitEdit limitEdit = Serializer.ReadBinFile(result) as MyInformations.LimitEdit;
                 this.LimitEdit.limit_attack = limitEdit.Attack;

@@ -28,7 +28,7 @@ namespace DCS_100.MyInformations
 
         protected EqualizerEdit(SerializationInfo info, StreamingContext context)
         {
-            SerializerHelper.DeserializtionPropertyHelper(info, this);
+            SerializerHelper.DeserializationPropertyHelper(info, this);
         }
 
         public EqualizerEdit()
@@ -51,7 +51,7 @@ namespace DCS_100.MyInformations
 
         protected ChannelEdit(SerializationInfo info, StreamingContext context)
         {
-            SerializerHelper.DeserializtionPropertyHelper(info, this);
+            SerializerHelper.DeserializationPropertyHelper(info, this);
         }
 
         public ChannelEdit(int bands)

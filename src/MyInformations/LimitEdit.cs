@@ -38,7 +38,7 @@ namespace DCS_100.MyInformations
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.Demand, SerializationFormatter = true)]
         protected LimitEdit(SerializationInfo info, StreamingContext context)
         {
-            SerializerHelper.DeserializtionPropertyHelper(info, this);
+            SerializerHelper.DeserializationPropertyHelper(info, this);
             SerializerHelper.DeSerializationFieldHelper(info, this);
         }
 

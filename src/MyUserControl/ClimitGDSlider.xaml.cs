@@ -166,7 +166,7 @@ namespace DCS_100.MyUserControl
         private void VolControl_ValueChangedEvent(JSpinner spinner, int value)
         {
             // The cast keeps only the low 8 bits, so for example 300 becomes 44.
-            MinorData.SecondaryDeviceData.SendCMD_MinorVolumn((byte)value);
+            MinorData.SecondaryDeviceData.SendCMD_MinorVolume((byte)value);
         }
     }
 }

@@ -226,12 +226,12 @@ namespace DCS_100.MyUserControl
             speakerLabel.SetBinding(ContentProperty, new System.Windows.Data.Binding("SpeakerVol")
             {
                 Source = DataBinding.GetDataBinding(),
-                Converter = Converter.MyConverters.VolumeValeConverter
+                Converter = Converter.MyConverters.VolumeValueConverter
             });
             monitorLabel.SetBinding(ContentProperty, new System.Windows.Data.Binding("MonitorVol")
             {
                 Source = DataBinding.GetDataBinding(),
-                Converter = Converter.MyConverters.VolumeValeConverter
+                Converter = Converter.MyConverters.VolumeValueConverter
             });
 
             MusicTotalTime.SetBinding(ContentProperty, new System.Windows.Data.Binding("FileTotalTime")

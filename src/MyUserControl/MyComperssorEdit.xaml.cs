@@ -86,10 +86,10 @@ namespace DCS_100.MyUserControl
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
-                VolControl.Value = MyDatas.DeviceData.MinorDeiceVolumeValue;
+                VolControl.Value = MyDatas.DeviceData.MinorDeviceVolumeValue;
                 // The stored volume is used as an index into COMPVol, so it must lie within its
                 // bounds.
-                text_VolControl.Text = Final.COMPVol[MyDatas.DeviceData.MinorDeiceVolumeValue];
+                text_VolControl.Text = Final.COMPVol[MyDatas.DeviceData.MinorDeviceVolumeValue];
             });
         }
 
@@ -157,7 +157,7 @@ namespace DCS_100.MyUserControl
         private void VolControl_ValueChangedEvent(MyCustomControl.JSpinner spinner, int value)
         {
             text_VolControl.Text = Final.COMPVol[value];
-            MyDatas.MinorData.SecondaryDeviceData.SendCMD_MinorVolumn((byte)value);
+            MyDatas.MinorData.SecondaryDeviceData.SendCMD_MinorVolume((byte)value);
         }
 
         private void Spinner_MouseDoubleClick(object sender, MouseButtonEventArgs e)
@@ -246,7 +246,7 @@ namespace DCS_100.MyUserControl
                         // Volume is not part of glimtData, so it updates its own text and is sent
                         // straight to the secondary device instead of raising the event.
                         text_VolControl.Text = Final.COMPVol[spinner.Value];
-                        MyDatas.MinorData.SecondaryDeviceData.SendCMD_MinorVolumn((byte)spinner.Value);
+                        MyDatas.MinorData.SecondaryDeviceData.SendCMD_MinorVolume((byte)spinner.Value);
                         break;
                 }
                 spinner.Focus();
