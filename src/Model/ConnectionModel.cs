@@ -110,13 +110,13 @@ namespace DCS_100.Model
             }
         }
 
-        private bool FristACK = true;
+        private bool FirstACK = true;
 
         /// <summary>
         /// Static, so it is shared by every ConnectionModel. It is set by each 0x1F ACK frame and
         /// cleared by the next heartbeat tick.
         /// </summary>
-        private static bool check = false;
+        private static bool ackReceived = false;
 
         /// <summary>
         /// 扫描到的最后添加上的路由
@@ -154,7 +154,7 @@ namespace DCS_100.Model
         /// 得到设备的客户端
         /// </summary>
         /// <returns></returns>
-        private Cilent GetDeivceCilent()
+        private Cilent GetDeviceClient()
         {
             // Chooses by CilentType, not by which link is connected. Disconnect below uses the
             // connected link instead.
@@ -209,17 +209,17 @@ namespace DCS_100.Model
         /// 扫描到已知存在设备时执行
         /// </summary>
         /// <param name="sender"></param>
-        /// <param name="rpinfo">设备信息</param>
+        /// <param name="routerInfo">设备信息</param>
         /// <param name="e"></param>
-        private void OnScanChanged(object sender, RouterInfo rpinfo, EventArgs e)
+        private void OnScanChanged(object sender, RouterInfo routerInfo, EventArgs e)
         {
             // Only network devices are auto-connected. QuickConnect must be true by the time
             // OnCommuteConnected runs, or the name request is not sent.
-            if(rpinfo.RouterStyle == Device_AccesType.Device_Lan)
+            if(routerInfo.RouterStyle == Device_AccesType.Device_Lan)
             {
                 QuickConnect = true;
-                RouterInfo = rpinfo;
-                NetCilent.netCilent.connect(rpinfo.RouterAddr);
+                RouterInfo = routerInfo;
+                NetCilent.netCilent.connect(routerInfo.RouterAddr);
                 Thread.Sleep(10);
             }
         }
@@ -291,7 +291,7 @@ namespace DCS_100.Model
                 // reconnect starts from a clean frame boundary.
                 OnConnected = false;
                 ack_timer.Stop();
-                FristACK = false;
+                FirstACK = false;
                 pre_ACK = null;
                 //同时clear缓冲区m_recCmd
                 m_recCmd.Clear();
@@ -364,11 +364,11 @@ namespace DCS_100.Model
                 // example, 0x01 0x14 gives 1*100 + 20 = 120 bytes, counting the header and the
                 // closing 0x40. A stated length under 11 can never complete, because the buffer is
                 // already longer than that when it is first checked.
-                int len2 = m_recCmd[3] * 100 + m_recCmd[4];
+                int frameLength = m_recCmd[3] * 100 + m_recCmd[4];
                 // A frame is accepted only when the buffer reaches exactly the stated length and
                 // its last byte is 0x40. If the byte at that position is not 0x40, collecting goes
                 // on until the buffer passes the length, and then it is dropped.
-                if (m_recCmd.Count() == len2 && m_recCmd[len2 - 1] == 0x40)
+                if (m_recCmd.Count() == frameLength && m_recCmd[frameLength - 1] == 0x40)
                 {
                     byte[] byte_messageData = m_recCmd.ToArray();
                     m_recCmd.Clear();
@@ -389,7 +389,7 @@ namespace DCS_100.Model
                         //字段与实际长度不符的指令直接丢弃
                     }
                 }
-                else if (m_recCmd.Count > len2)
+                else if (m_recCmd.Count > frameLength)
                 {
                     m_recCmd.Clear();
                 }
@@ -437,12 +437,12 @@ namespace DCS_100.Model
                 {
                     OnConnected = false;
                     ack_timer.Stop();
-                    FristACK = false;
+                    FirstACK = false;
                     pre_ACK = null;
                     m_recCmd.Clear();
                     ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.OnConnected, false);
                 });
-                GetDeivceCilent().disConnect();
+                GetDeviceClient().disConnect();
             }
         }
 
@@ -453,13 +453,13 @@ namespace DCS_100.Model
         /// <param name="e"></param>
         private void Send_ack(Object source, System.Timers.ElapsedEventArgs e)
         {
-            // Heartbeat, every 3 s. Each tick sends an ACK. If a 0x1F reply has set check since
-            // the last tick, the pending disconnect is cancelled. Otherwise the 8 s disconnect
-            // timer is armed. A reply must be seen by a later tick before those 8 s run out, or
-            // the link is dropped.
-            if (check == true)
+            // Heartbeat, every 3 s. Each tick sends an ACK. If a 0x1F reply has set ackReceived
+            // since the last tick, the pending disconnect is cancelled. Otherwise the 8 s
+            // disconnect timer is armed. A reply must be seen by a later tick before those 8 s run
+            // out, or the link is dropped.
+            if (ackReceived == true)
             {
-                check = false;
+                ackReceived = false;
                 MainData.DCS100data.Sendcmd_ACK();
                 if (Disconnect_timer.Enabled)
                 {
@@ -486,26 +486,26 @@ namespace DCS_100.Model
 
             // The two ids and the command are big-endian 16-bit values. The length, unlike them,
             // uses *100. For example, bytes 0x00 0x1F give command 0x001F.
-            int ind = Package[5] * 256 + Package[6];
-            int ind2 = Package[7] * 256 + Package[8];
+            int machineId = Package[5] * 256 + Package[6];
+            int deviceId = Package[7] * 256 + Package[8];
             int cmd = Package[9] * 256 + Package[10];
-            int len2 = Package[3] * 100 + Package[4];
+            int frameLength = Package[3] * 100 + Package[4];
             
             #region 根据情况转发指令
-            if (Package.Count == len2)
+            if (Package.Count == frameLength)
             {
 
                 // Only frames whose first id is 0x0C, 0x0D or 0x0E are handled, and only while
                 // OnConnected is true. Everything else is ignored.
-                if (ind == 0x0C || ind == 0x0D || ind == 0x0E)
+                if (machineId == 0x0C || machineId == 0x0D || machineId == 0x0E)
                 {
                     if (this.OnConnected)
                     {
                         // Later commands to the secondary unit go to the one that reported.
-                        if (ind == 0x0D || ind == 0x0E)
+                        if (machineId == 0x0D || machineId == 0x0E)
                         {
-                            MinorData.MachineType = (byte)ind;
-                            MinorData.DeviceID = ind2;
+                            MinorData.MachineType = (byte)machineId;
+                            MinorData.DeviceID = deviceId;
                         }
                         switch (cmd)
                         {
@@ -521,9 +521,9 @@ namespace DCS_100.Model
                             // from byte 15. For example, 2 and 1 give three ids at bytes 15 to 20.
                             case 0x001F:
                                 {
-                                    check = true;
+                                    ackReceived = true;
                                     Boolean sameACK = true;
-                                    byte[] currentACK = new byte[len2];
+                                    byte[] currentACK = new byte[frameLength];
                                     Package.CopyTo(currentACK);
                                     // An ACK byte-identical to the previous one skips the member
                                     // update and the UI notice. With no previous ACK (null), the
@@ -557,13 +557,13 @@ namespace DCS_100.Model
                                         //更新UI
                                         ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.ReceiveNewACK);
                                     }
-                                    // FristACK is set true only in the 0x03 handshake, so the
-                                    // first ACK after connecting is stored even if the block above
-                                    // did not run.
-                                    if (FristACK)
+                                    // FirstACK starts true and is set true again in the 0x03
+                                    // handshake, so the first ACK after connecting is stored even
+                                    // if the block above did not run.
+                                    if (FirstACK)
                                     {
                                         pre_ACK = currentACK;
-                                        FristACK = false;
+                                        FirstACK = false;
 
                                     }
                                 }
@@ -576,7 +576,7 @@ namespace DCS_100.Model
                                     String deviceName = "";
                                     // A name reply shorter than 36 bytes ends the quick connect
                                     // without a name, and no heartbeat is started.
-                                    if (len2 < 36)
+                                    if (frameLength < 36)
                                     {
                                         QuickConnect = false;
                                         break;
@@ -610,10 +610,10 @@ namespace DCS_100.Model
                                                 {
                                                     FindNewRouterEvent(this.RouterInfo, this.DeviceName);
                                                 }
-                                                FristACK = true;
+                                                FirstACK = true;
                                                 ack_timer.Start();
 
-                                                if (FristACK)
+                                                if (FirstACK)
                                                 {
                                                     MainData.DCS100data.Sendcmd_ACK_Quick();
                                                     MainData.DCS100data.Sendcmd_ReCall();
@@ -623,7 +623,7 @@ namespace DCS_100.Model
                                             }
                                             else
                                             {
-                                                this.GetDeivceCilent().disConnect();
+                                                this.GetDeviceClient().disConnect();
                                                 QuickConnect = false;
 
                                             }
@@ -637,10 +637,10 @@ namespace DCS_100.Model
                                             // 37, and the two ids come from the frame header.
                                             for (int i = 0; i < 5; i++)
                                             {
-                                                MainData.devProvision.pDevSNONumber[i] =(byte)Package[33 + i];
+                                                MainData.devProvision.pDevSNONumber[i] = Package[33 + i];
                                             }
-                                            MainData.devProvision.pDeviceID =(ushort)ind2;
-                                            MainData.devProvision.pMachineID = (ushort)ind;
+                                            MainData.devProvision.pDeviceID =(ushort)deviceId;
+                                            MainData.devProvision.pMachineID = (ushort)machineId;
                                             MainData.devProvision.pDeviceName = Encoding.Default.GetBytes(deviceName);
                                         }
 
@@ -663,13 +663,13 @@ namespace DCS_100.Model
 
                                     //U盘信号
                                     SetUSBStatusFromDataEvent?.Invoke(Package[12] == 1);
-                                    if (Package[12] == (byte)0)
+                                    if (Package[12] == 0)
                                     {
                                             UIDataBinding.FileName = LocalizationManager.GetString("Str_Music_ND");
                                             UIDataBinding.StrTag =(int)UIStringTag.MUSIC_ND;
 
                                     }
-                                    else if (Package[12] == (byte)1)
+                                    else if (Package[12] == 1)
                                     {
                                             UIDataBinding.FileName = LocalizationManager.GetString("Str_Music_GD");
                                             UIDataBinding.StrTag = (int)UIStringTag.MUSIC_GD;
@@ -730,34 +730,34 @@ namespace DCS_100.Model
                                     //缺少两个EQ通道
                                     for (int i = 0; i < 2; i++)
                                     {
-                                        int Gs = 0;
+                                        int swapOffset = 0;
                                         if (i == 0)
                                         {
-                                            Gs = 1;
+                                            swapOffset = 1;
                                         }
                                         else if (i == 1)
                                         {
-                                            Gs = -1;
+                                            swapOffset = -1;
                                         }
                                         // i = 0 writes slot 9 and i = 1 writes slot 8, so the two
                                         // host channels are stored in swapped order. 0x54 and 0x05
                                         // use the same swap.
-                                        int k = 8 + i + Gs; //直接使用通道10 和通道9 的模式
-                                        int l = Package[0 + 31 + i * 6];
+                                        int slot = 8 + i + swapOffset; //直接使用通道10 和通道9 的模式
+                                        int filter = Package[0 + 31 + i * 6];
                                         // A raw filter value of 0 stays 0. Any other value is
                                         // lowered by 3, so 4 becomes 1.
-                                        l = l == 0 ? 0 : l - 3;
-                                        M_eqEdit[k].eq_Filterindex = (Byte)l;
-                                        M_eqEdit[k].eq_freqindex = Package[0 + 32 + i * 6] * 100 + Package[0 + 33 + i * 6];
+                                        filter = filter == 0 ? 0 : filter - 3;
+                                        M_eqEdit[slot].eq_Filterindex = (Byte)filter;
+                                        M_eqEdit[slot].eq_freqindex = Package[0 + 32 + i * 6] * 100 + Package[0 + 33 + i * 6];
                                         // This frame carries no gain for slots 8 and 9, so they
                                         // are set to 36 here.
-                                        M_eqEdit[k].eq_gainindex = 36;
+                                        M_eqEdit[slot].eq_gainindex = 36;
                                     }
                                     MainData.DCS100data.CheckEQParam(M_eqEdit);
                                     // A value of 0x01 means the EQ is active (bypass false). Any
                                     // other value means bypassed. 0x56 reads it the same way.
-                                    Boolean im = Package[0 + 91] == 0x01 ? false : true;
-                                    UpdateEQControlBypassEvent?.Invoke(im);
+                                    Boolean bypass = Package[0 + 91] == 0x01 ? false : true;
+                                    UpdateEQControlBypassEvent?.Invoke(bypass);
                                     UpdateEQControlAllEvent?.Invoke();
                                     DeviceData.SpeakingMembers.Clear();
                                     for (int i = 0; i < Package[29]; i++)
@@ -799,19 +799,18 @@ namespace DCS_100.Model
                                     // StrTag keeps the earlier choice.
                                     UIDataBinding.FileName = BoxName;
 
-                                    // Package.Count equals len2 here, so the four password digits
-                                    // are at Count-8 to Count-5.
-                                    int PSWLen = len2 - 8;
+                                    // Package.Count equals frameLength here, so the four password
+                                    // digits are at Count-8 to Count-5.
+                                    int passwordIndex = frameLength - 8;
 
-                                    int ind3 = PSWLen;
                                     for (int i = 0; i < 4; i++)
                                     {
-                                        int PSWforcache = Package[ind3++];
+                                        int passwordDigit = Package[passwordIndex++];
                                         // Only values 0 to 9 are taken. Any other byte leaves that
                                         // stored digit unchanged.
-                                        if (PSWforcache <= 9 && PSWforcache >= 0)
+                                        if (passwordDigit <= 9 && passwordDigit >= 0)
                                         {
-                                            MainData.DCS100data.Password[i] = PSWforcache;
+                                            MainData.DCS100data.Password[i] = passwordDigit;
                                         }
                                     }
                                     MainData.DCS100data.SendCMD_ReturnUserName();
@@ -858,8 +857,8 @@ namespace DCS_100.Model
                                     {
                                         break;
                                     }
-                                    Boolean im = (Package[12] == 0x01) ? false : true;
-                                    UpdateEQControlBypassEvent(im);
+                                    Boolean bypass = (Package[12] == 0x01) ? false : true;
+                                    UpdateEQControlBypassEvent(bypass);
                                 }
                                 break;
                             #endregion
@@ -967,9 +966,9 @@ namespace DCS_100.Model
                                         // Host channels carry only filter and frequency. Their
                                         // filter uses the same "0 stays, else minus 3" rule as the
                                         // full status.
-                                        int fre = Package[12];
-                                        fre = fre == 0 ? 0 : fre - 3;
-                                        M_eqEdit[channelIndex].eq_Filterindex = (Byte)fre;
+                                        int filter = Package[12];
+                                        filter = filter == 0 ? 0 : filter - 3;
+                                        M_eqEdit[channelIndex].eq_Filterindex = (Byte)filter;
                                     }
 
                                     else
@@ -1009,22 +1008,22 @@ namespace DCS_100.Model
                                     //主机M10、M9通道
                                     for (int i = 0; i < 2; i++)
                                     {
-                                        int Gs = 0;
+                                        int swapOffset = 0;
                                         if (i == 0)
                                         {
-                                            Gs = 1;
+                                            swapOffset = 1;
                                         }
                                         else if (i == 1)
                                         {
-                                            Gs = -1;
+                                            swapOffset = -1;
                                         }
-                                        int k = 8 + i + Gs; //直接使用通道10 和通道9 的模式
+                                        int slot = 8 + i + swapOffset; //直接使用通道10 和通道9 的模式
                                         // The host channels are at bytes 11 to 22 here. Their gain
                                         // is not touched, unlike 0x60.
-                                        int l = Package[11 + i * 6];
-                                        l = l == 0 ? 0 : l - 3;
-                                        M_eqEdit[k].eq_Filterindex = (Byte)l;
-                                        M_eqEdit[k].eq_freqindex = Package[12 + i * 6] * 100 + Package[13 + i * 6];
+                                        int filter = Package[11 + i * 6];
+                                        filter = filter == 0 ? 0 : filter - 3;
+                                        M_eqEdit[slot].eq_Filterindex = (Byte)filter;
+                                        M_eqEdit[slot].eq_freqindex = Package[12 + i * 6] * 100 + Package[13 + i * 6];
                                     }
                                     MainData.DCS100data.CheckEQParam(M_eqEdit);
 
@@ -1043,27 +1042,27 @@ namespace DCS_100.Model
                                     // Total time is bytes 15-16 plus hours from byte 12. Current
                                     // time is bytes 17-18 plus hours from Count-7. For example,
                                     // hour 1 with 2 and 30 gives 3600 + 230 = 3830.
-                                    int time1 = Package[15] * 100 + Package[16];
-                                    int time2 = Package[17] * 100 + Package[18];
-                                    int hour1 = Package[12];
-                                    int hour2 = Package[Package.Count - 7];
-                                    time1 = time1 + hour1 * 3600;
-                                    time2 = time2 + hour2 * 3600;
+                                    int totalTime = Package[15] * 100 + Package[16];
+                                    int currentTime = Package[17] * 100 + Package[18];
+                                    int totalHours = Package[12];
+                                    int currentHours = Package[Package.Count - 7];
+                                    totalTime = totalTime + totalHours * 3600;
+                                    currentTime = currentTime + currentHours * 3600;
                                     //音乐进度条视觉效果
-                                    UIDataBinding.FileCurrentTime = time2;
-                                    UIDataBinding.FileTotalTime = time1;
-                                    if (time1 != 0) UIDataBinding.MusicProgress = time2 * 97 / time1 + 2;
-                                    string BoxName1 = "";
+                                    UIDataBinding.FileCurrentTime = currentTime;
+                                    UIDataBinding.FileTotalTime = totalTime;
+                                    if (totalTime != 0) UIDataBinding.MusicProgress = currentTime * 97 / totalTime + 2;
+                                    string fileName = "";
                                     // The file name starts at byte 21 and runs to Count-8, just
                                     // before the current-hour byte.
-                                    int BoxNameLen1 = (len2 - 28);
-                                    for (int i = 0; i < BoxNameLen1; i++)
+                                    int fileNameLength = (frameLength - 28);
+                                    for (int i = 0; i < fileNameLength; i++)
                                     {
                                         if (Package[21 + i] != 0)
-                                            BoxName1 += ((char)Package[21 + i]).ToString();
+                                            fileName += ((char)Package[21 + i]).ToString();
                                     }
 
-                                    UIDataBinding.FileName = BoxName1;
+                                    UIDataBinding.FileName = fileName;
 
                                     // With no USB present, the file name always shows NO DEVICE.
                                     if (Package[11] == 0)
@@ -1164,12 +1163,11 @@ namespace DCS_100.Model
                                         UIDataBinding.FileName = "Recording...";
                                     }
                                     SetRecordFromDataEvent?.Invoke(Package[14]);
-                                    int HH = Package[12];
+                                    int hours = Package[12];
                                     // Hours come from byte 12, plus seconds from 15-16. For
                                     // example, 1, 2 and 5 give 3600 + 205 = 3805 s, shown as
                                     // "1:03:25".
-                                    string thedate = new DateTime((Package[15] * 100 + Package[16] + HH * 3600) * 10000000L).ToString("H:mm:ss");
-                                    UIDataBinding.RecordTime = thedate;
+                                    UIDataBinding.RecordTime = new DateTime((Package[15] * 100 + Package[16] + hours * 3600) * 10000000L).ToString("H:mm:ss");
 
                                 }
                                 break;
@@ -1380,13 +1378,13 @@ namespace DCS_100.Model
                                     // 0x70, 0x6E and 0x72 share six bytes from byte 11: bypass,
                                     // attack, release, threshold, ratio and gain. 0x72 adds the
                                     // overall COMP bypass.
-                                    int ind1 = 11;
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_attack = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_release = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_gain = Package[ind1++];
+                                    int offset = 11;
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_attack = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_release = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_gain = Package[offset++];
                                     UpdateCompressorEvent?.Invoke(MinorData.SecondaryDeviceData.LimitEdit);
                                 }
                                 break;
@@ -1395,13 +1393,13 @@ namespace DCS_100.Model
                             #region 9 COMP参数回传 0x6E
                             case 0x6e:
                                 {
-                                    int ind1 = 11;
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_attack = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_release = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_gain = Package[ind1++];
+                                    int offset = 11;
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_attack = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_release = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_gain = Package[offset++];
                                     UpdateCompressorEvent?.Invoke(MinorData.SecondaryDeviceData.LimitEdit);
                                 }
                                 break;
@@ -1410,14 +1408,14 @@ namespace DCS_100.Model
                             #region 10COMP全旁路回传 0x72
                             case 0x72:
                                 {
-                                    int ind1 = 11;
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_attack = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_release = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.LimitEdit.limit_gain = Package[ind1++];
-                                    MinorData.SecondaryDeviceData.AllCOMPBypassOn = Package[ind1++];
+                                    int offset = 11;
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_attack = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_release = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = Package[offset++];
+                                    MinorData.SecondaryDeviceData.LimitEdit.limit_gain = Package[offset++];
+                                    MinorData.SecondaryDeviceData.AllCOMPBypassOn = Package[offset++];
                                     UpdateCompressorEvent?.Invoke(MinorData.SecondaryDeviceData.LimitEdit);
                                 }
                                 break;
@@ -1493,8 +1491,8 @@ namespace DCS_100.Model
                             case 0x7B:
                                 {
                                     // The key is the second id in four upper-case hex digits plus
-                                    // "7B". For example, ind2 0x1A gives "001A7B".
-                                    string cmdkey = ind2.ToString("x4").ToUpper()+"7B";
+                                    // "7B". For example, deviceId 0x1A gives "001A7B".
+                                    string cmdkey = deviceId.ToString("x4").ToUpper()+"7B";
 
                                     List<byte> commandValue = new List<byte>();
                                     // The bytes are copied from byte 11, Package[12] + 2 of them.
@@ -1529,14 +1527,12 @@ namespace DCS_100.Model
         {
             // If neither link is connected, nothing is closed, but the local state is still reset
             // and the UI told it is disconnected.
-            Cilent client = Client();
-
-            client?.disConnect();
+            Client()?.disConnect();
             Application.Current.Dispatcher.Invoke(() =>
             {
                 OnConnected = false;
                 ack_timer.Stop();
-                FristACK = false;
+                FirstACK = false;
                 pre_ACK = null;
                 m_recCmd.Clear();
                 ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.OnConnected,false);
