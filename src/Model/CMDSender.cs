@@ -36,7 +36,7 @@ namespace DCS_100.Model
                 {0x07,0 },//Talk Request
                 {0x48,2 },//FBC
                 {0x08,0 },//Record
-                {0x09,0 },//Reapet
+                {0x09,0 },//Repeat
                 {0x52,0 },//Mp3
                 {0x4D,1 },//Vote
                 {0x54,3 },//EQAdjust
@@ -90,16 +90,16 @@ namespace DCS_100.Model
             // which then receives the result. The last byte is included. For count 15, bytes 0–12
             // and byte 14 are XORed and the result is stored at index 13. m_Data must be at least
             // count long and count must be at least 2, or indexing throws.
-            byte checksumCount = m_Data[0];
+            byte checksum = m_Data[0];
             for (int i = 1; i < count; i++)
             {
                 if (i != count - 2)
-                    checksumCount ^= m_Data[i];
+                    checksum ^= m_Data[i];
             }
 
             // The checksum is written into the caller's array before sending, so a byte changed
             // after this call is not covered.
-            m_Data[count - 2] = checksumCount;
+            m_Data[count - 2] = checksum;
             // With a null client the checksum is still written, but nothing is sent and no error
             // is raised.
             mclient?.sendByte(m_Data);
@@ -331,7 +331,7 @@ namespace DCS_100.Model
             var L = 15;
             var m_Data = new byte[L];
             m_Data = new LCommand(L, 0x08) { ID_Machine = 12, Device_ID = 0x1000 }.getPackage_withoutDataArray();
-            m_Data[11] = (byte)isRecord;
+            m_Data[11] = isRecord;
             Cal_checkSum_SendData(mclient, m_Data, L);
         }
 
@@ -412,8 +412,8 @@ namespace DCS_100.Model
         /// </summary>
         /// <param name="mclient"></param>
         /// <param name="TalkID"></param>
-        /// <param name="isForbin"></param>
-        public static void SendCMD_ForbidSingleToTalk(Cilent mclient, int TalkID, bool isForbin)
+        /// <param name="isForbidden"></param>
+        public static void SendCMD_ForbidSingleToTalk(Cilent mclient, int TalkID, bool isForbidden)
         {
             PageSwitch(0x13);
             var L = 16;
@@ -421,7 +421,7 @@ namespace DCS_100.Model
             m_Data = new LCommand(L, 0x13) { ID_Machine = 12, Device_ID = 0x1000 }.getPackage_withoutDataArray();
             // Here true sends 0 at byte 11, the opposite of SendCMD_ForbidAllToTalk, which sends 1
             // at byte 12 for true.
-            m_Data[11] = (byte)(isForbin ? 0 : 1);
+            m_Data[11] = (byte)(isForbidden ? 0 : 1);
             // TalkID is split big-endian, as in SendCMD_TalkRequest. IDs above 65535 lose their
             // high bits.
             m_Data[12] = (byte)(TalkID / 256);
@@ -433,15 +433,15 @@ namespace DCS_100.Model
         /// 禁止所有人发言
         /// </summary>
         /// <param name="mclient"></param>
-        /// <param name="isForbin"></param>
-        public static void SendCMD_ForbidAllToTalk(Cilent mclient, bool isForbin)
+        /// <param name="isForbidden"></param>
+        public static void SendCMD_ForbidAllToTalk(Cilent mclient, bool isForbidden)
         {
             PageSwitch(0x12);
             var L = 15;
             var m_Data = new byte[L];
             m_Data = new LCommand(L, 0x12) { ID_Machine = 12, Device_ID = 0x1000 }.getPackage_withoutDataArray();
             // The flag sits at byte 12, not 11, and true sends 1.
-            m_Data[12] = (byte)(isForbin ? 1 : 0);
+            m_Data[12] = (byte)(isForbidden ? 1 : 0);
             Cal_checkSum_SendData(mclient, m_Data, L);
         }
         #endregion
@@ -466,13 +466,13 @@ namespace DCS_100.Model
         /// 摄像机界面 ，箭头
         /// </summary>
         /// <param name="mclient"></param>
-        /// <param name="type"></param>
-        public static void SendCMD_PTZControl(Cilent mclient, byte[] type)
+        /// <param name="data"></param>
+        public static void SendCMD_PTZControl(Cilent mclient, byte[] data)
         {
             PageSwitch(0x14);//0x14
             var L = 16;
             var m_Data = new byte[L];
-            m_Data = new LCommand(L, 0x14) { ID_Machine = 12, Device_ID = 0x1000 }.getPackage_withDataArray(type);
+            m_Data = new LCommand(L, 0x14) { ID_Machine = 12, Device_ID = 0x1000 }.getPackage_withDataArray(data);
             Cal_checkSum_SendData(mclient, m_Data, L);
 
         }
@@ -481,13 +481,13 @@ namespace DCS_100.Model
         /// 摄像机界面,编辑PRESET
         /// </summary>
         /// <param name="mclient"></param>
-        /// <param name="type"></param>
-        public static void SendCMD_PTZEditPreset(Cilent mclient, byte[] type)
+        /// <param name="data"></param>
+        public static void SendCMD_PTZEditPreset(Cilent mclient, byte[] data)
         {
             PageSwitch(0x15);
             var L = 17;
             var m_Data = new byte[L];
-            m_Data = new LCommand(L, 0x15) { ID_Machine = 12, Device_ID = 0x1000 }.getPackage_withDataArray(type);
+            m_Data = new LCommand(L, 0x15) { ID_Machine = 12, Device_ID = 0x1000 }.getPackage_withDataArray(data);
             Cal_checkSum_SendData(mclient, m_Data, L);
 
         }
@@ -496,15 +496,15 @@ namespace DCS_100.Model
         /// 摄像机界面,跟踪模式
         /// </summary>
         /// <param name="mclient"></param>
-        /// <param name="type"></param>
-        public static void SendCMD_PTZTrace(Cilent mclient, byte[] type)
+        /// <param name="data"></param>
+        public static void SendCMD_PTZTrace(Cilent mclient, byte[] data)
         {
             // 0x17 maps to page 0, so tracking leaves the camera page that the other PTZ commands
             // use.
             PageSwitch(0x17);
             var L = 16;
             var m_Data = new byte[L];
-            m_Data = new LCommand(L, 0x17) { ID_Machine = 12, Device_ID = 0x1000 }.getPackage_withDataArray(type);
+            m_Data = new LCommand(L, 0x17) { ID_Machine = 12, Device_ID = 0x1000 }.getPackage_withDataArray(data);
             Cal_checkSum_SendData(mclient, m_Data, L);
 
         }

@@ -54,7 +54,7 @@ namespace DCS_100.MyDatas
         // Camera Settings /
         private int CameraProtocolType = 1;
 
-        // Database /
+        // EQ /
         private CHEdit _m_ChanelEdit = new CHEdit(10);
 
         MainData()
@@ -90,9 +90,9 @@ namespace DCS_100.MyDatas
 
         }
 
-        private void OnConnectionChanged(bool obj)
+        private void OnConnectionChanged(bool connected)
         {
-            if (obj)
+            if (connected)
             {
                 SendTimer.Start();
             }
@@ -177,9 +177,8 @@ namespace DCS_100.MyDatas
         public void SetUser_EQFlat()
         {
 
-            int j = 10;
             byte i;
-            for (i = 0; i < j; i++)
+            for (i = 0; i < 10; i++)
             {
                 m_ChanelEdit.m_eqEdit[i].eq_byPass = 0;
                 m_ChanelEdit.m_eqEdit[i].eq_Filterindex = 0;
@@ -439,37 +438,37 @@ namespace DCS_100.MyDatas
             Byte[] d = new byte[10 * 6 + 1];
             for (int i = 0; i < 10; i++)
             {
-                Byte[] t_clip = new byte[6];
-                t_clip[0] = DCS100data.m_ChanelEdit.m_eqEdit[i].eq_Filterindex;
+                Byte[] record = new byte[6];
+                record[0] = DCS100data.m_ChanelEdit.m_eqEdit[i].eq_Filterindex;
 
                 // EQ Filter
-                if (t_clip[0] != 0)
+                if (record[0] != 0)
                 {
                     if (i >= 8)
                     {
-                        t_clip[0] = (Byte)(t_clip[0] + 3);
+                        record[0] = (Byte)(record[0] + 3);
                     }
                 }
-                t_clip[1] = (Byte)(DCS100data.m_ChanelEdit.m_eqEdit[i].eq_freqindex / 100);
-                t_clip[2] = (Byte)(DCS100data.m_ChanelEdit.m_eqEdit[i].eq_freqindex % 100);
-                t_clip[3] = DCS100data.m_ChanelEdit.m_eqEdit[i].eq_qfactorindex;
-                t_clip[4] = (Byte)(DCS100data.m_ChanelEdit.m_eqEdit[i].eq_gainindex - 12);
-                t_clip[5] = DCS100data.m_ChanelEdit.m_eqEdit[i].eq_byPass;
-                int w_clip;
+                record[1] = (Byte)(DCS100data.m_ChanelEdit.m_eqEdit[i].eq_freqindex / 100);
+                record[2] = (Byte)(DCS100data.m_ChanelEdit.m_eqEdit[i].eq_freqindex % 100);
+                record[3] = DCS100data.m_ChanelEdit.m_eqEdit[i].eq_qfactorindex;
+                record[4] = (Byte)(DCS100data.m_ChanelEdit.m_eqEdit[i].eq_gainindex - 12);
+                record[5] = DCS100data.m_ChanelEdit.m_eqEdit[i].eq_byPass;
+                int slot;
                 if (i >= 8)
                 {
-                    w_clip = i - 8;
+                    slot = i - 8;
                 }
                 else
                 {
-                    w_clip = i + 2;
+                    slot = i + 2;
                 }
-                if (w_clip == 0)
-                    w_clip = 1;
-                else if (w_clip == 1)
-                    w_clip = 0;
+                if (slot == 0)
+                    slot = 1;
+                else if (slot == 1)
+                    slot = 0;
                 // Copies the record to its slot offset, so band 0 (slot 2) lands at bytes 12-17.
-                Array.Copy(t_clip, 0, d, w_clip * 6, 6);
+                Array.Copy(record, 0, d, slot * 6, 6);
             }
             d[10 * 6] =
                 DCS100data.m_ChanelEdit.eqAll_bypas == 0 ? (Byte)0x00 : (Byte)0x01;

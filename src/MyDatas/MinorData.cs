@@ -50,9 +50,9 @@ namespace DCS_100.MyDatas
             ViewModelCommunication.MyMessager.Register<bool>(ViewModelCommunication.OnConnected, OnConnectionChanged);
         }
 
-        private void OnConnectionChanged(bool obj)
+        private void OnConnectionChanged(bool connected)
         {
-            if (obj)
+            if (connected)
             {
                 SendTimer.Start();
             }
@@ -153,9 +153,9 @@ namespace DCS_100.MyDatas
             param[0] = limitEdit.limit_bypas;
             param[1] = (byte)limitEdit.limit_attack;
             param[2] = (byte)limitEdit.limit_release;
-            param[3] = (byte)limitEdit.limit_threshold;
-            param[4] = (byte)limitEdit.limit_ratio;
-            param[5] = (byte)limitEdit.limit_gain;
+            param[3] = limitEdit.limit_threshold;
+            param[4] = limitEdit.limit_ratio;
+            param[5] = limitEdit.limit_gain;
             lock (_COMPStack)
                 _COMPStack.Push(param);
         }
