@@ -21,11 +21,11 @@ namespace DCS_100.MyUserControl
         private delegate void UpdateDo();
 
         public static bool connectDevice;
-        private System.Timers.Timer timer = new System.Timers.Timer();
+        private System.Timers.Timer volHideTimer = new System.Timers.Timer();
         /// <summary>
         /// [0] is true while the speaker dial was entered last, [1] while the monitor dial was, and
-        /// [2] once the mouse has left a slider. Timer_Elapsed hides only when [2] and one of the
-        /// others are true.
+        /// [2] once the mouse has left a slider. VolHideTimer_Elapsed hides only when [2] and one
+        /// of the others are true.
         /// </summary>
         public bool[] VolSign = { false, false, true };
         DataBinding UIDataBinding;
@@ -40,17 +40,16 @@ namespace DCS_100.MyUserControl
         /// A one-shot 3 s timer, since AutoReset is set to false in the constructor. It re-arms the
         /// connect button after a scan starts.
         /// </summary>
-        private System.Timers.Timer timers = new System.Timers.Timer(3000);
+        private System.Timers.Timer researchTimer = new System.Timers.Timer(3000);
         /// <summary>
-        /// The seconds counter for RecordTimer. The wheel handlers and the discuss loop declare
-        /// their own local i, which hides this field there.
+        /// The seconds counter for RecordTimer.
         /// </summary>
-        private int i;
+        private int recordSeconds;
         public bool PrioritySign = false;
         /// <summary>
         /// 讨论模式容器
         /// </summary>
-        public List<int> DiscussMode = new List<int> { 1, 3, 6, 9, 12 };
+        public List<int> DiscussNums = new List<int> { 1, 3, 6, 9, 12 };
         public int[] VolumeArray = new int[2];
         /// <summary>
         /// 系统Data类
@@ -71,9 +70,9 @@ namespace DCS_100.MyUserControl
             InitialEvent();
 
             // Auto-reset is left at its default of true, so this fires every 2 s until
-            // Timer_Elapsed stops it.
-            timer.Interval = 2000;
-            timer.Elapsed += Timer_Elapsed;
+            // VolHideTimer_Elapsed stops it.
+            volHideTimer.Interval = 2000;
+            volHideTimer.Elapsed += VolHideTimer_Elapsed;
 
             // Bindings and device event handlers are hooked only after InitializeComponent,
             // because they touch named elements.
@@ -89,29 +88,29 @@ namespace DCS_100.MyUserControl
             Model.ViewModelCommunication.MyMessager.Register<byte>("0x7e", OnFIFOChanged);
 
             //监听语言变化
-            Model.ViewModelCommunication.MyMessager.Register("Lanuage", LanuageChange);
+            Model.ViewModelCommunication.MyMessager.Register("Lanuage", LanguageChange);
 
-            timers.Elapsed += Timer_Elapsed1;
-            timers.AutoReset = false;
+            researchTimer.Elapsed += ResearchTimer_Elapsed;
+            researchTimer.AutoReset = false;
         }
 
         /// <summary>
         /// 语言切换重绘
         /// </summary>
-        private void LanuageChange()
+        private void LanguageChange()
         {
             // Both dials are re-applied from the current slider values, so that bound labels and
             // angles are redrawn after a language change.
-            int speed = (int)VolControl.Value;
-            int speections = (int)MVolControl.Value;
+            int speakerLevel = (int)VolControl.Value;
+            int monitorLevel = (int)MVolControl.Value;
 
             //两个按钮都要刷新
-            VolChangeFromData(speed, true);
-            VolChangeFromData(speections, false);
+            VolChangeFromData(speakerLevel, true);
+            VolChangeFromData(monitorLevel, false);
         }
 
         //连接按键点击后三秒内不可再次点击
-        private void Timer_Elapsed1(object sender, System.Timers.ElapsedEventArgs e)
+        private void ResearchTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             // Runs on a thread-pool thread; it only writes the bool and touches no UI.
             canResearch = true;
@@ -169,7 +168,7 @@ namespace DCS_100.MyUserControl
         }
 
         #region 连接更改
-        private void OnConnectionChangedExecute(bool obj)//连接了接来就是获取信息
+        private void OnConnectionChangedExecute(bool obj)//连接了接下来就是获取信息
         {
             Dispatcher.Invoke(new Action(() =>
             {
@@ -258,7 +257,7 @@ namespace DCS_100.MyUserControl
             });
         }
         /// <summary>
-        /// 事件监督
+        /// 事件监听
         /// </summary>
         private void InitialEvent()
         {
@@ -371,8 +370,7 @@ namespace DCS_100.MyUserControl
             RepeatSign = !RepeatSign;
             if (Model.SystemModel.GetInstance().OnConnected)//连接上可以工作
             {
-                var tempRepeatSign = RepeatSign ? (byte)0x01 : (byte)0x00;
-                MainData.DCS100data.Sendcmd_Repeat(tempRepeatSign);
+                MainData.DCS100data.Sendcmd_Repeat(RepeatSign ? (byte)0x01 : (byte)0x00);
             }
             //手动刷新的时候
             if (RepeatSign)
@@ -392,15 +390,14 @@ namespace DCS_100.MyUserControl
             RecordSign = !RecordSign;
             if (Model.SystemModel.GetInstance().OnConnected)//连接上可以工作
             {
-                var tempRecordSign = RecordSign ? (byte)0x01 : (byte)0x00;
-                MainData.DCS100data.Sendcmd_Record(tempRecordSign);
+                MainData.DCS100data.Sendcmd_Record(RecordSign ? (byte)0x01 : (byte)0x00);
             }//测试阶段//测试主界面//
             else
             {
                 if (RecordSign)
                 {
                     // Each recording counts from zero.
-                    i = 0;
+                    recordSeconds = 0;
                     RecordTimer.Start();
                     record_sign2.Fill = new SolidColorBrush(Colors.LightBlue);
                     MusicPause.IsEnabled = false;
@@ -426,19 +423,19 @@ namespace DCS_100.MyUserControl
             }
         }
         /// <summary>
-        /// 音乐录音记时
+        /// 音乐录音计时
         /// </summary>
         private void RecordTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             // Incremented on a thread-pool thread, while the label text is built later on the UI
-            // thread from whatever i holds by then.
-            i++;
+            // thread from whatever recordSeconds holds by then.
+            recordSeconds++;
             DpInvoke(() =>
             {
-                // The count is in seconds, and one second is 10,000,000 ticks of 100 ns, so i = 75
-                // builds a DateTime of 0:01:15. "H" is the 24-hour field of a DateTime, so past
+                // The count is in seconds, and one second is 10,000,000 ticks of 100 ns, so
+                // recordSeconds = 75 builds a DateTime of 0:01:15. "H" is the 24-hour field of a DateTime, so past
                 // 23:59:59 the display wraps back to 0:00:00.
-                RecordTime.Content = new System.DateTime(i * 10000000L).ToString("H:mm:ss");
+                RecordTime.Content = new System.DateTime(recordSeconds * 10000000L).ToString("H:mm:ss");
             });
         }
         /// <summary>
@@ -478,15 +475,15 @@ namespace DCS_100.MyUserControl
                     //当前状态没有连接上终端，开启搜索网络设备
                     systemModel.ConnectionModel.DeviceScaner.startScan();
                     canResearch = false;
-                    timers.Start();
+                    researchTimer.Start();
                 }
             }
         }
 
         /// <summary>
-        /// UI_Slider视频条的响应函数
+        /// UI_Slider滑条隐藏计时的响应函数
         /// </summary>
-        private void Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        private void VolHideTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             // This runs on a thread-pool thread because System.Timers.Timer has no
             // SynchronizingObject here, so any UI work must go through DpInvoke. The timer stops
@@ -496,12 +493,12 @@ namespace DCS_100.MyUserControl
                 if (VolSign[2] == true)
                 {
                     VolControlHidden();
-                    timer.Stop();
+                    volHideTimer.Stop();
                 }
             }
         }
         /// <summary>
-        /// 卷条消失
+        /// 滑条消失
         /// </summary>
         private void VolControlHidden()
         {
@@ -638,9 +635,9 @@ namespace DCS_100.MyUserControl
             VolControl.Visibility = Visibility.Visible;
             VolControl.Value = UIDataBinding.SpeakerVol;
             // Cancels a pending hide so the slider stays up while the pointer is back on the dial.
-            if (timer.Enabled)
+            if (volHideTimer.Enabled)
             {
-                timer.Stop();
+                volHideTimer.Stop();
             }
         }
         /// <summary>
@@ -652,15 +649,15 @@ namespace DCS_100.MyUserControl
             VolSign[1] = true;
             MVolControl.Visibility = Visibility.Visible;
             MVolControl.Value = UIDataBinding.MonitorVol;
-            if (timer.Enabled)
+            if (volHideTimer.Enabled)
             {
-                timer.Stop();
+                volHideTimer.Stop();
             }
         }
         /// <summary>
         /// 滑条隐藏1
         /// </summary>
-        private void SliderHidden1(object sender, MouseEventArgs e)
+        private void Slider_MouseLeave(object sender, MouseEventArgs e)
         {
             VolSign[2] = true;
         }
@@ -741,15 +738,15 @@ namespace DCS_100.MyUserControl
             VolSign[2] = false;
         }
         /// <summary>
-        /// 隐藏三个滑条1
+        /// 离开音量旋钮后启动滑条隐藏计时
         /// </summary>
-        private void VolControl_MouseLeave(object sender, MouseEventArgs e)
+        private void VolDial_MouseLeave(object sender, MouseEventArgs e)
         {
             // Leaving a dial starts the 2 s hide check only if it is not already running. Entering
             // a dial stops it again.
-            if (!timer.Enabled)
+            if (!volHideTimer.Enabled)
             {
-                timer.Start();
+                volHideTimer.Start();
             }
         }
         #endregion
@@ -804,7 +801,7 @@ namespace DCS_100.MyUserControl
             });
         }
         /// <summary>
-        /// FBCBypas值来源数据--
+        /// FBCBypass值来源数据--
         /// </summary>
         /// <param name="Bypass"></param>
         public void SetFBCBypassFromData(byte Bypass)
@@ -877,7 +874,7 @@ namespace DCS_100.MyUserControl
             }
         }
         /// <summary>
-        /// 音量值来源数融
+        /// 音量值来源数据
         /// </summary>
         /// <param name="Vol"></param>
         /// <param name="IsSpeaker"></param>
@@ -891,17 +888,15 @@ namespace DCS_100.MyUserControl
                 if (IsSpeaker)//如果是扬声器音量
                 {
                     UIDataBinding.SpeakerVol = Vol;
-                    var temp = UIDataBinding.SpeakerVol;//获取音量数值
                     // Same 0..30 to 0..287.5 degree scale as the slider handlers, for example a
                     // level of 6 turns the dial 57.5 degrees.
-                    AttachedPropertys.RotationProperty.SetAngle(speakerVol, temp * 287.5 / 30.0);
+                    AttachedPropertys.RotationProperty.SetAngle(speakerVol, UIDataBinding.SpeakerVol * 287.5 / 30.0);
                     VolControl.Value = UIDataBinding.SpeakerVol;
                 }
                 else//如果是耳机音量
                 {
                     UIDataBinding.MonitorVol = Vol;
-                    var temp = UIDataBinding.MonitorVol;//获取音量数值
-                    AttachedPropertys.RotationProperty.SetAngle(monitorVol, temp * 287.5 / 30.0);
+                    AttachedPropertys.RotationProperty.SetAngle(monitorVol, UIDataBinding.MonitorVol * 287.5 / 30.0);
                     MVolControl.Value = UIDataBinding.MonitorVol;
                 }
             }));
@@ -962,17 +957,17 @@ namespace DCS_100.MyUserControl
             // Values outside the list are never applied. Above the last entry, 12 is sent back;
             // below the first, 1 is sent. A value in between, such as 7, is dropped without any
             // reply. The list must stay in ascending order for first and last to be the bounds.
-            if (!DiscussMode.Contains(ClientNum))
+            if (!DiscussNums.Contains(ClientNum))
             {
-                if (ClientNum > DiscussMode[DiscussMode.Count - 1])
+                if (ClientNum > DiscussNums[DiscussNums.Count - 1])
                 {
                     //发送最大值
-                    MainData.DCS100data.Sendcmd_discusschange(DiscussMode[DiscussMode.Count - 1]);
+                    MainData.DCS100data.Sendcmd_discusschange(DiscussNums[DiscussNums.Count - 1]);
                 }
-                if (ClientNum < DiscussMode[0])
+                if (ClientNum < DiscussNums[0])
                 {
                     //发送最小值
-                    MainData.DCS100data.Sendcmd_discusschange(DiscussMode[0]);
+                    MainData.DCS100data.Sendcmd_discusschange(DiscussNums[0]);
                 }
                 return;
             }
@@ -986,7 +981,7 @@ namespace DCS_100.MyUserControl
                     for (int i = 0; i < controls.Count; i++)
                     {
                         // Entries that are not RadioButtons are skipped.
-                        if ((controls[i] as RadioButton) is RadioButton radioButton)
+                        if (controls[i] is RadioButton radioButton)
                         {
                             if (radioButton.Tag != null)
                             {
@@ -1149,19 +1144,19 @@ namespace DCS_100.MyUserControl
         /// 讨论模式主界面快捷键改变
         /// </summary>
         #region 改变讨论模式
-        private void Limit5_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        private void Discuss_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             // The Tag strings in the XAML are "12", "9", "6", "3" and "1". Preview fires before
             // the radio checks itself, and offline nothing is sent but the radio still changes.
-            var temp = int.Parse((sender as RadioButton).Tag.ToString());
+            var discussNum = int.Parse((sender as RadioButton).Tag.ToString());
             if (Model.SystemModel.GetInstance().OnConnected)
             {
-                MainData.DCS100data.Sendcmd_discusschange(temp);//通过改变值得大小呈现不同的讨论方式
+                MainData.DCS100data.Sendcmd_discusschange(discussNum);//通过改变值得大小呈现不同的讨论方式
             }
         }
         #endregion
 
-        #region 手动改变模式FIFO&&baze
+        #region 手动改变模式FIFO&&Buzzer
         private void Mode_Click(object sender, RoutedEventArgs e)
         {
             Members.IsSelected = true;
@@ -1172,10 +1167,10 @@ namespace DCS_100.MyUserControl
                 // Per the XAML, iTag 1 is FIFO and 2 is Buzzer. The command is sent without
                 // checking the connection, and both switches are set locally at once rather than
                 // waiting for the device's 0x7e message.
-                bool FIFO = cSwitcher.iTag == 1;
-                MainData.DCS100data.SendCMD_FIFO(FIFO);
+                bool isFIFO = cSwitcher.iTag == 1;
+                MainData.DCS100data.SendCMD_FIFO(isFIFO);
                 cSwitcher.IsSelected = true;
-                if (FIFO)
+                if (isFIFO)
                 {
                     this.FIFO.IsSelected = true;
                     Buzzer.IsSelected = false;
@@ -1196,7 +1191,7 @@ namespace DCS_100.MyUserControl
             Model.ViewModelCommunication.MyMessager.Notify(Model.ViewModelCommunication.ShowMembers, true);
         }
 
-        private void CSwitcher_Click(object sender, RoutedEventArgs e)
+        private void Priority_btn_Click(object sender, RoutedEventArgs e)
         {
             // The local flag flips even when disconnected, and only a connected click sends the
             // request. The icon colour follows PriorityChangedExecute, not this click.
