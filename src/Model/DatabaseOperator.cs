@@ -81,8 +81,7 @@ namespace DCS_100.Model
         }
 
         /// <summary>
-        /// Binds the values to @0, @1, ... in order. Null is bound as an empty text, which is what
-        /// a formatted statement stored for it.
+        /// Binds the values to @0, @1, ... in order. Null is bound as an empty text.
         /// </summary>
         private static void AddValues(SQLiteCommand command, params object[] values)
         {
@@ -193,11 +192,11 @@ namespace DCS_100.Model
             SQLiteCommand CreateConferenceMemberCommand = new SQLiteCommand(string.Format(SQL.CreateTable, conferenceMemberName, SQL.TableInfo_NewConferenceMember), _MySQLiteConnection);
             CreateConferenceMemberCommand.ExecuteNonQuery();
 
-            SQLiteCommand CreateConferencResultCommand = new SQLiteCommand(string.Format(SQL.CreateTable, conferenceResultName, SQL.TableInfo_ConferenceResult), _MySQLiteConnection);
-            CreateConferencResultCommand.ExecuteNonQuery();
+            SQLiteCommand CreateConferenceResultCommand = new SQLiteCommand(string.Format(SQL.CreateTable, conferenceResultName, SQL.TableInfo_ConferenceResult), _MySQLiteConnection);
+            CreateConferenceResultCommand.ExecuteNonQuery();
 
-            SQLiteCommand CreateJustConferencMemberCommand = new SQLiteCommand(string.Format(SQL.CreateTable, conferenceAttendanceName, SQL.TableInfo_ConferenceAttendance), _MySQLiteConnection);
-            CreateJustConferencMemberCommand.ExecuteNonQuery();
+            SQLiteCommand CreateConferenceAttendanceCommand = new SQLiteCommand(string.Format(SQL.CreateTable, conferenceAttendanceName, SQL.TableInfo_ConferenceAttendance), _MySQLiteConnection);
+            CreateConferenceAttendanceCommand.ExecuteNonQuery();
 
             SQLiteCommand createConferenceFilesCommand = new SQLiteCommand(string.Format(SQL.CreateTable, conferenceFilesName, SQL.TableInfo_ConferenceFiles), _MySQLiteConnection);
             createConferenceFilesCommand.ExecuteNonQuery();
@@ -214,9 +213,7 @@ namespace DCS_100.Model
             string conferenceMemberName, string conferenceResultName, string conferenceAttendanceName, string conferenceFilesName)
         {
 
-            string insertCommand = SQL.InsertConferenceInfo;
-
-            SQLiteCommand InsertConferenceRecordCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, SQL.Table_Conferences, insertCommand), _MySQLiteConnection);
+            SQLiteCommand InsertConferenceRecordCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, SQL.Table_Conferences, SQL.InsertConferenceInfo), _MySQLiteConnection);
             AddValues(InsertConferenceRecordCommand, tableName, password, date, order, conferenceMemberName, conferenceResultName, conferenceAttendanceName, conferenceFilesName);
             InsertConferenceRecordCommand.ExecuteNonQuery();
         }
@@ -228,9 +225,7 @@ namespace DCS_100.Model
         public void InsertNewMemberRecord(string name, string birthDate, string address = "null", string homePhone = "null", string notes = "null", int gender = 0,
             string picturePath = "null", int memberType = 0)
         {
-            string insertCommand = SQL.InsertMemberInfo;
-
-            SQLiteCommand InsertMemberRecordCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, SQL.Table_Members, insertCommand), _MySQLiteConnection);
+            SQLiteCommand InsertMemberRecordCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, SQL.Table_Members, SQL.InsertMemberInfo), _MySQLiteConnection);
             AddValues(InsertMemberRecordCommand, name, birthDate, gender, address, homePhone, notes, picturePath, memberType);
             InsertMemberRecordCommand.ExecuteNonQuery();
         }
@@ -245,9 +240,7 @@ namespace DCS_100.Model
         public void InsertNewMemberRecord(int no,  string name, int gender, int memberType,string ethnicGroup = "", string department = "", string position = "",
             string contact = "", string picturePath = "", string seatNumber = "", string UnitID = "", string Attendance = "", string VoteID = "",string tableName = "")
         {
-            string insertCommand = SQL.InsertNewMemberInfo;
-
-            SQLiteCommand InsertMemberRecordCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, insertCommand), _MySQLiteConnection);
+            SQLiteCommand InsertMemberRecordCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, SQL.InsertNewMemberInfo), _MySQLiteConnection);
             AddValues(InsertMemberRecordCommand, no, name, gender, ethnicGroup, department, position,
                 contact, picturePath, seatNumber, UnitID, Attendance, VoteID, memberType);
             InsertMemberRecordCommand.ExecuteNonQuery();
@@ -280,15 +273,13 @@ namespace DCS_100.Model
         {
             if (!this.ConfirmRecord("Name", userName, SQL.Table_Users))
             {
-                string insertCommand = SQL.InsertUserInfo;
-
-                SQLiteCommand InsertUserInfoCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, SQL.Table_Users, insertCommand), _MySQLiteConnection);
+                SQLiteCommand InsertUserInfoCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, SQL.Table_Users, SQL.InsertUserInfo), _MySQLiteConnection);
                 AddValues(InsertUserInfoCommand, userName, password, permissionLevel);
                 InsertUserInfoCommand.ExecuteNonQuery();
                 return true;
             }
             return false;
-        }// InstertNewUser()
+        }// InsertNewUser()
 
         #endregion
 
@@ -311,9 +302,7 @@ namespace DCS_100.Model
 
             if (!ConfirmRecord("ResultName", resultName, tableName))
             {
-                string insertCommand = SQL.InsertResultInfo;
-
-                SQLiteCommand InsertResultInfoCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, insertCommand), _MySQLiteConnection);
+                SQLiteCommand InsertResultInfoCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, SQL.InsertResultInfo), _MySQLiteConnection);
                 AddValues(InsertResultInfoCommand, resultName, type, preparationSlogan, startSlogan,
                     stopSlogan, voteTime, voteIndex);
                 InsertResultInfoCommand.ExecuteNonQuery();
@@ -342,9 +331,7 @@ namespace DCS_100.Model
             SQLiteCommand removeCommand = new SQLiteCommand(string.Format("DELETE FROM [{0}]", tableName), _MySQLiteConnection);
             removeCommand.ExecuteNonQuery();
 
-            string insertCommand = SQL.InsertAttendanceInfo;
-
-            SQLiteCommand InsertAttendanceCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, insertCommand), _MySQLiteConnection);
+            SQLiteCommand InsertAttendanceCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, SQL.InsertAttendanceInfo), _MySQLiteConnection);
             AddValues(InsertAttendanceCommand, type, result, preparationSlogan, startSlogan, stopSlogan, signInTime, total, attendance);
             InsertAttendanceCommand.ExecuteNonQuery();
         }
@@ -362,11 +349,9 @@ namespace DCS_100.Model
 
             if (!ConfirmRecord("FileName", fileName, tableName))
             {
-                string insertCommand = SQL.InsertFileInfo;
-
-                SQLiteCommand InsertAttendanceCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, insertCommand), _MySQLiteConnection);
-                AddValues(InsertAttendanceCommand, fileName, type, filePath);
-                InsertAttendanceCommand.ExecuteNonQuery();
+                SQLiteCommand InsertFileCommand = new SQLiteCommand(string.Format(SQL.InsertRecord, tableName, SQL.InsertFileInfo), _MySQLiteConnection);
+                AddValues(InsertFileCommand, fileName, type, filePath);
+                InsertFileCommand.ExecuteNonQuery();
                 return true;
             }
             else
@@ -381,7 +366,7 @@ namespace DCS_100.Model
         #region -- 查询 --
 
         public DataTable SelectNewMember(string tableName , string No){
-            //参数不正确 返回看
+            //参数不正确 返回空
             if (string.IsNullOrWhiteSpace(tableName) || string.IsNullOrWhiteSpace(No))
                 return null;
 
@@ -492,9 +477,9 @@ namespace DCS_100.Model
         /// <returns>DataTable类型</returns>
         public DataTable SelectConferenceMembers(string tableName)
         {
-            SQLiteCommand selectMembersIDCommand = new SQLiteCommand(string.Format(SQL.SelectConferenceMember, tableName), _MySQLiteConnection);
+            SQLiteCommand selectMembersCommand = new SQLiteCommand(string.Format(SQL.SelectConferenceMember, tableName), _MySQLiteConnection);
 
-            SQLiteDataReader reader = selectMembersIDCommand.ExecuteReader();
+            SQLiteDataReader reader = selectMembersCommand.ExecuteReader();
 
             //–数据存入DataTable
             DataTable table = new DataTable();
@@ -601,12 +586,12 @@ namespace DCS_100.Model
         /// 根据指定条件在指定表格中查询记录
         /// </summary>
         /// <param name="recordType">指定条件字段名</param>
-        /// <param name="recordID">指定条件值</param>
+        /// <param name="recordValue">指定条件值</param>
         /// <param name="tableName">表格名</param>
         /// <returns>存在记录则为真，否则为假</returns>
-        public bool ConfirmRecord(string recordType, int recordID, string tableName)
+        public bool ConfirmRecord(string recordType, int recordValue, string tableName)
         {
-            SQLiteCommand selectCommand = new SQLiteCommand(string.Format("SELECT * FROM [{0}] WHERE {1}={2}", tableName, recordType, recordID), _MySQLiteConnection);
+            SQLiteCommand selectCommand = new SQLiteCommand(string.Format("SELECT * FROM [{0}] WHERE {1}={2}", tableName, recordType, recordValue), _MySQLiteConnection);
             SQLiteDataReader reader = selectCommand.ExecuteReader();
 
             //–数据存入DataTable
@@ -619,10 +604,10 @@ namespace DCS_100.Model
 
         }
 
-        public bool ConfirmRecord(string recordType, string recordID, string tableName)
+        public bool ConfirmRecord(string recordType, string recordValue, string tableName)
         {
             SQLiteCommand selectCommand = new SQLiteCommand(string.Format("SELECT * FROM [{0}] WHERE {1}=@recordValue", tableName, recordType), _MySQLiteConnection);
-            selectCommand.Parameters.AddWithValue("@recordValue", recordID);
+            selectCommand.Parameters.AddWithValue("@recordValue", recordValue);
             SQLiteDataReader reader = selectCommand.ExecuteReader();
 
             //–数据存入DataTable

@@ -2,7 +2,7 @@ namespace DCS_100.Model
 {
     /// <summary>
     /// Table names, column lists and the statement templates that DatabaseOperator fills with string.Format.
-    /// Values are never formatted in: @0, @1, ... are parameters that DatabaseOperator binds in order.
+    /// Text values are never formatted in: @0, @1, ... are parameters that DatabaseOperator binds in order.
     /// </summary>
     public static class SQL
     {

@@ -18,11 +18,11 @@ namespace DCS_100.Model
         private Application _objApp;                                                 //PPT application
         private Presentation _objPresentation;                                       //PPT presentation
         private Presentations _objPresentations;                                     //PPT presentations
-        private Slide _objSlide;                                                     //PPT单页幻灯片（本类的SplitSlides方法中用到）
+        private Slide _objSlide;                                                     //PPT单页幻灯片
         private Slides _objSlides;                                                   //PPT所有幻灯片
         private Slide[] _objSlideArray;                                              //PPT 所有幻灯片
-        private SlideShowWindows _objSildeShowWindows;                               // PPT的相关设置
-        private SlideShowTransition _objSildeShowTransition;                         //PPT幻灯片切换设置
+        private SlideShowWindows _objSlideShowWindows;                               // PPT的相关设置
+        private SlideShowTransition _objSlideShowTransition;                         //PPT幻灯片切换设置
         private SlideShowSettings _objSlideShowSettings;                             //PPT播放的各项设置
         private SlideRange _objSlideRange;
         private bool _bAssistantOn;                                                  //PPT新建文稿时有助手出现，它会弹出一个新窗体干扰自动化过程！         
@@ -76,7 +76,7 @@ namespace DCS_100.Model
         /// Reading ActivePresentation throws when no presentation is open, so the exception itself
         /// is the false result.
         /// </summary>
-        private bool CK()
+        private bool HasActivePresentation()
         {
             try
             {
@@ -339,7 +339,7 @@ namespace DCS_100.Model
             slideShowMainWindow.Left = 0;
             slideShowMainWindow.Top = 0;
             var view = _objPresentation.SlideShowWindow.View;
-            nint pptHwnd = (nint)slideShowMainWindow.HWND;
+            nint pptHwnd = slideShowMainWindow.HWND;
             // FromVisual gives null while the panel is not connected to a presentation source. The
             // show is then left running as a separate window.
             HwndSource hwndSource = PresentationSource.FromVisual(panel) as HwndSource; ;
@@ -375,12 +375,12 @@ namespace DCS_100.Model
         /// <returns></returns>
         public Bitmap GetSingleThumbnail(int index)
         {
-            #region new sp PPT 获取缩略图
+            #region PPT 获取缩略图
             // index is zero-based. The same Bitmap instance is returned on every call, so
             // disposing it breaks later calls for that index.
-            if (_Thumbnail.TryGetValue(index, out Bitmap bitmaps))
+            if (_Thumbnail.TryGetValue(index, out Bitmap cachedBitmap))
             {
-                return bitmaps;
+                return cachedBitmap;
             }
             string filename = string.Format("page{0}.bmp", index.ToString());
             // Exports to pageN.bmp in the application directory at 1200x900. A Bitmap built from a
@@ -395,8 +395,7 @@ namespace DCS_100.Model
         public Bitmap GetSingleThumbnail(string name, string path)
         {
             _objSlideArray[0].Export(path, "bmp", 1200, 900);
-            Bitmap bitmap = new Bitmap(path);
-            return bitmap;
+            return new Bitmap(path);
         }
         /// <summary>	
         /// 获取PPT多张幻灯片的缩略图

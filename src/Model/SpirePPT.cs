@@ -99,13 +99,13 @@ namespace DCS_100.Model
                     float shape_Left = shape.Left;
                     float shape_Top = shape.Top;
 
-                    #region  ++NEW CODE 直接读取文本框
+                    #region 直接读取文本框
                     //获取文本框内的所有文本
 
                     TextRange textRange = autoShape.TextFrame.TextRange;
                     // Gives one entry per shape. The text is the whole frame, and the font values
                     // are those of the frame's full range.
-                    RunInformation runInformation = CreateRunInfo
+                    runInformations.Add(CreateRunInfo
                         (textRange.Text,
                         textRange.Fill.SolidColor.Color,
                         textRange.FontHeight,
@@ -113,8 +113,7 @@ namespace DCS_100.Model
                         textRange.IsBold,
                         textRange.LatinFont,
                         shape_Left,
-                        shape_Top, shape.Width, shape.Height);
-                    runInformations.Add(runInformation);
+                        shape_Top, shape.Width, shape.Height));
                     #endregion
                 }                
                 return runInformations.ToArray();

@@ -5,8 +5,8 @@ using System.Runtime.Serialization;
 namespace DCS_100.MyInformations
 {
     /// <summary>
-    /// GetObjectData writes properties and fields through SerializerHelper, and the protected
-    /// constructor reads them back in the same order, so the two pairs must stay matched.
+    /// GetObjectData writes public properties and fields by name through SerializerHelper, and the
+    /// protected constructor reads back those it finds.
     /// </summary>
     [Serializable]
     public class LimitEdit : ISerializable
