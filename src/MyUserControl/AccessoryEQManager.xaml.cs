@@ -123,7 +123,7 @@ namespace DCS_100.MyUserControl {
 				if (pkindex == 0 || pkindex == 3) {//第0个和第3个均衡是没有Q值的
 					qindex = -100;//这里赋值方便下面判断控制逻辑
 				}
-				//改变均衡频率或增益
+				//改变均衡Q值
 				if (freqindex == -101 && qindex != -100) {
 					SecondaryDeviceData.M_ChanelEdit.m_eqEdit[pkindex].eq_qfactorindex = (byte)qindex;
 				}
@@ -161,8 +161,7 @@ namespace DCS_100.MyUserControl {
 			}
 			TComboBox combox = (TComboBox)this.FindName(string.Format("cbxeqType{0}", eindex));
 			if (combox != null) {
-				int selectindex = SecondaryDeviceData.M_ChanelEdit.m_eqEdit[eindex].eq_Filterindex;
-				combox.setSelectindex(selectindex);
+				combox.setSelectindex(SecondaryDeviceData.M_ChanelEdit.m_eqEdit[eindex].eq_Filterindex);
 			}
 			SpinnerControl spinQ = (SpinnerControl)this.FindName($"spinQ_{eindex}");
 			// Only bands 1 and 2 have a Q spinner, which matches the markup.
@@ -247,10 +246,10 @@ namespace DCS_100.MyUserControl {
 		#endregion
 
 		#region Private Methods
-		private void OnSpinChangeHandle(object sender, int fvalue, EQFragType etpe, int itg, EventArgs e) {
+		private void OnSpinChangeHandle(object sender, int fvalue, EQFragType type, int iTag, EventArgs e) {
 			var spinner = sender as SpinnerControl;
-			int eqindex = itg;
-			switch (etpe) {
+			int eqindex = iTag;
+			switch (type) {
 			case EQFragType.EQ_QV:
 				SecondaryDeviceData.M_ChanelEdit.m_eqEdit[eqindex].eq_qfactorindex = (byte)fvalue;
 				break;
@@ -308,16 +307,14 @@ namespace DCS_100.MyUserControl {
 			if (!checkBox.IsChecked.HasValue) {
 				return;
 			}
-			byte bypass = checkBox.IsChecked.Value ? (byte)1 : (byte)0;
-			SecondaryDeviceData.M_ChanelEdit.m_eqEdit[eqindex].eq_byPass = bypass;
+			SecondaryDeviceData.M_ChanelEdit.m_eqEdit[eqindex].eq_byPass = checkBox.IsChecked.Value ? (byte)1 : (byte)0;
 			this.OnEQControlChangedEvent?.Invoke(this, eqindex);
 		}
 
 		private void Eqcombox_SelectionChanging(object sender, SelectionChangingEventArgs e) {
 			var combox = sender as TComboBox;
 			int eqindex = combox.iTg;
-			int selectindex = combox.SelectedIndex;
-			SecondaryDeviceData.M_ChanelEdit.m_eqEdit[eqindex].eq_Filterindex = (byte)selectindex;
+			SecondaryDeviceData.M_ChanelEdit.m_eqEdit[eqindex].eq_Filterindex = (byte)combox.SelectedIndex;
 			if (this.OnEQControlChangedEvent == null) {
 				return;
 			}
@@ -408,10 +405,10 @@ namespace DCS_100.MyUserControl {
 		/// The e.
 		/// </param>
 		void Spinner_MouseDoubleClick(object sender, MouseButtonEventArgs e) {
-			var sp = (TextBox)sender;
-			sp.IsReadOnly = false;
-			sp.Focus();
-			sp.SelectAll();
+			var textBox = (TextBox)sender;
+			textBox.IsReadOnly = false;
+			textBox.Focus();
+			textBox.SelectAll();
 		}
 
 		/// <summary>
@@ -424,25 +421,25 @@ namespace DCS_100.MyUserControl {
 		/// The e.
 		/// </param>
 		private void Text_TextChanged(object sender, TextChangedEventArgs e) {
-			var sp = (TextBox)sender;
+			var textBox = (TextBox)sender;
 			var changed = new TextChange[e.Changes.Count];
 			e.Changes.CopyTo(changed, 0);
 			var offset = changed[0].Offset;
 			if (changed[0].AddedLength > 0) {
 				// Only a box the user unlocked by double-click is validated. Code writes text
 				// while the box is read-only, so those writes are never reverted here.
-				if (!sp.IsReadOnly) {
+				if (!textBox.IsReadOnly) {
 					// A lone minus sign is let through so a negative value can be typed one
 					// character at a time.
-					if (sp.Text.Equals("-")) {
+					if (textBox.Text.Equals("-")) {
 						return;
 					}
 					double d;
-					if (!double.TryParse(sp.Text, out d)) {
+					if (!double.TryParse(textBox.Text, out d)) {
 						// A change that does not parse as a number is removed and the caret goes
 						// back to where it was.
-						sp.Text = sp.Text.Remove(offset, changed[0].AddedLength);
-						sp.Select(offset, 0);
+						textBox.Text = textBox.Text.Remove(offset, changed[0].AddedLength);
+						textBox.Select(offset, 0);
 					}
 				}
 			}
@@ -458,8 +455,8 @@ namespace DCS_100.MyUserControl {
 		/// The e.
 		/// </param>
 		private void TextBox_LostFocus(object sender, RoutedEventArgs e) {
-			var sp = sender as TextBox;
-			sp.IsReadOnly = true;
+			var textBox = sender as TextBox;
+			textBox.IsReadOnly = true;
 		}
 
 		/// <summary>
@@ -472,14 +469,14 @@ namespace DCS_100.MyUserControl {
 		/// The e.
 		/// </param>
 		private void Text_Preview_KeyDown(object sender, KeyEventArgs e) {
-			var sp = (TextBox)sender;
+			var textBox = (TextBox)sender;
 			if (e.Key.Equals(Key.Return)) {
-				sp.IsReadOnly = true;
+				textBox.IsReadOnly = true;
 				// Strips the "text_" prefix, so each box must be named after its spinner, such as
 				// text_spinGain_2 for spinGain_2.
-				var txtsp = sp.Name.Remove(0, 5);
-				var text = sp.Text.Trim();
-				var spinner = (SpinnerControl)this.FindName(txtsp);
+				var spinnerName = textBox.Name.Remove(0, 5);
+				var text = textBox.Text.Trim();
+				var spinner = (SpinnerControl)this.FindName(spinnerName);
 				var iTag = spinner.iTag;
 
 				switch (spinner.UpeqType) {

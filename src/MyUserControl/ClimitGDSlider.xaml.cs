@@ -52,8 +52,7 @@ namespace DCS_100.MyUserControl
         {
             this.InitializeComponent();
             // These are the eight threshold axis labels, spaced 6 apart from -42 up to 0.
-            ObservableCollection<string> texts = new ObservableCollection<string>() { "-42", "-36", "-30", "-24", "-18", "-12", "-6", "0" };
-            this.NewLimitSlider.AxisTexts = texts;
+            this.NewLimitSlider.AxisTexts = new ObservableCollection<string>() { "-42", "-36", "-30", "-24", "-18", "-12", "-6", "0" };
             this.NewLimitSlider.RatioStrings = ratios;
             this.rightNoiseControl1.OnNoiseGateControlChangedEvent += OnNoiseControlChanged;
 
@@ -72,12 +71,12 @@ namespace DCS_100.MyUserControl
 
         private void OnNoiseControlChanged(object sender)
         {
-            var comperssorCpler = sender as MyComperssorEdit;
-            MinorData.SecondaryDeviceData.LimitEdit.limit_attack = comperssorCpler.glimtData.limit_attack;
-            MinorData.SecondaryDeviceData.LimitEdit.limit_gain = comperssorCpler.glimtData.limit_gain;
-            MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = comperssorCpler.glimtData.limit_ratio;
-            MinorData.SecondaryDeviceData.LimitEdit.limit_release = comperssorCpler.glimtData.limit_release;
-            MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = comperssorCpler.glimtData.limit_threshold;
+            var compressorEdit = sender as MyComperssorEdit;
+            MinorData.SecondaryDeviceData.LimitEdit.limit_attack = compressorEdit.limitData.limit_attack;
+            MinorData.SecondaryDeviceData.LimitEdit.limit_gain = compressorEdit.limitData.limit_gain;
+            MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = compressorEdit.limitData.limit_ratio;
+            MinorData.SecondaryDeviceData.LimitEdit.limit_release = compressorEdit.limitData.limit_release;
+            MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = compressorEdit.limitData.limit_threshold;
             // When offline nothing is sent, so the values are applied locally to keep the slider
             // and editor in step.
             if (SystemModel.GetInstance().OnConnected)
@@ -86,7 +85,7 @@ namespace DCS_100.MyUserControl
             }
             else
             {
-                SetLimitData(comperssorCpler.glimtData);
+                SetLimitData(compressorEdit.limitData);
             }
         }
 

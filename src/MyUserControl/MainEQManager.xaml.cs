@@ -30,10 +30,10 @@ namespace DCS_100.MyUserControl
 
         private byte mEntireByPass;
         private DrawerFFT myfft = null;
-        private string[] FPStr = null;//8號與9號EQ的下拉選單內容陣列
-        private Boolean SPCE = false;
-        private int T9Selesc = 0;
-        private int T8Selesc = 0;
+        private string[] filterTypeNames = null;//8號與9號EQ的下拉選單內容陣列
+        private Boolean isSpinChanging = false;
+        private int type9SelectedIndex = 0;
+        private int type8SelectedIndex = 0;
 
         private SystemModel systemModel = null;
         #endregion
@@ -49,13 +49,13 @@ namespace DCS_100.MyUserControl
             userFFT.MouseMove += _UserFFT_MouseMove;
             OnEQControlChangedEvent += ChangedEQ;
 
-            // myfft must exist before UpdateCH_withChidex, which ends in drawEQ. Construction also
+            // myfft must exist before UpdateCH_withChindex, which ends in drawEQ. Construction also
             // needs MainData.DCS100data to be set, since that refresh reads it.
             this.myfft = new DrawerFFT(10, userFFT);
             this.userFFT.IsEnabled = true;
             myfft.drawEQ();
             SetEQFlat();
-            UpdateCH_withChidex();//使用最慢的Gain來讀取所有的通道的EQ，以使畫面可以立即反應出EQ_Editor內容。
+            UpdateCH_withChindex();//使用最慢的Gain來讀取所有的通道的EQ，以使畫面可以立即反應出EQ_Editor內容。
             InitialUpdateEvent();
         }
         #endregion
@@ -75,14 +75,14 @@ namespace DCS_100.MyUserControl
             {
                 m_eqEdit[i] = new EQEdit();
             }
-            this.getFPStr();//get frequency response  strings
+            this.getFilterTypeNames();//get filter type names
             // SetEQFlat dereferences every entry, so it must follow the allocation loop.
             this.SetEQFlat();
 
-            this.cbxeqType8.ItemsSource = FPStr;
+            this.cbxeqType8.ItemsSource = filterTypeNames;
             this.cbxeqType8.setSelectindex(0);
 
-            this.cbxeqType9.ItemsSource = FPStr;
+            this.cbxeqType9.ItemsSource = filterTypeNames;
             this.cbxeqType9.setSelectindex(0);
 
             // Bands 0-7 take the filter types 0-2 that CheckEQParam accepts.
@@ -92,7 +92,7 @@ namespace DCS_100.MyUserControl
                 cbx.ItemsSource = bandTypes;
             }
 
-            //這是一個旁觀控制項事件等籌碼，若有需要依照迴圈指尋自己所需節點，請先做出判斷。
+            //這是一個旁觀控制項事件等籌碼，若有需要依照迴圈找尋自己所需節點，請先做出判斷。
             TraverseChildrenControls mtcc = new TraverseChildrenControls();
             // GetChildren covers eqGrid only, which holds bands 0 to 7. The controls for bands 8
             // and 9 sit outside it and are wired by hand below, and any control added outside
@@ -137,17 +137,15 @@ namespace DCS_100.MyUserControl
             this.cbxeqType8.SelectionChanging += Eqcombox_SelectionChanging;
             this.cbxeqType9.SelectionChanging += Eqcombox_SelectionChanging;
 
-            DCS_100.Model.ViewModelCommunication.MyMessager.Register("Lanuage", getFPStr);
+            DCS_100.Model.ViewModelCommunication.MyMessager.Register("Lanuage", getFilterTypeNames);
         }
 
         private void Eqcombox_SelectionChanging(object sender, SelectionChangingEventArgs e)
         {
             TComboBox combox = sender as TComboBox;
             int tag = combox.iTg;
-            int Index = combox.SelectedIndex;
 
-
-            m_eqEdit[tag].eq_Filterindex = (byte)Index;
+            m_eqEdit[tag].eq_Filterindex = (byte)combox.SelectedIndex;
             if (OnEQControlChangedEvent != null)
             {
                 OnEQControlChangedEvent(this, tag);
@@ -166,8 +164,7 @@ namespace DCS_100.MyUserControl
             if (cbx.IsChecked == null)
                 return;
 
-            Byte status = (cbx.IsChecked.Value) ? (byte)1 : (byte)0;//1 is bypas,note is different from Entire EQ Bypass
-            m_eqEdit[tag].eq_byPass = status;
+            m_eqEdit[tag].eq_byPass = (cbx.IsChecked.Value) ? (byte)1 : (byte)0;//1 is bypas,note is different from Entire EQ Bypass
 
             if (OnEQControlChangedEvent != null)
             {
@@ -175,12 +172,12 @@ namespace DCS_100.MyUserControl
             }
         }
 
-        private void OnSpinChangeHandle(object sender, int fvalue, EQFragType etpe, int itg, EventArgs e)
+        private void OnSpinChangeHandle(object sender, int fvalue, EQFragType type, int iTag, EventArgs e)
         {
-            // SPCE is true only while this handler runs.
-            SPCE = true;
-            int eqindex = itg;
-            switch (etpe)
+            // isSpinChanging is true only while this handler runs.
+            isSpinChanging = true;
+            int eqindex = iTag;
+            switch (type)
             {
                 case EQFragType.EQ_QV:
                     m_eqEdit[eqindex].eq_qfactorindex = (byte)fvalue;
@@ -194,7 +191,7 @@ namespace DCS_100.MyUserControl
                     }
                     break;
                 case EQFragType.EQ_Freq:
-                    m_eqEdit[eqindex].eq_freqindex = (int)fvalue;
+                    m_eqEdit[eqindex].eq_freqindex = fvalue;
                     break;
             }
 
@@ -202,46 +199,45 @@ namespace DCS_100.MyUserControl
             {
                 OnEQControlChangedEvent(this, eqindex);
             }
-            SPCE = false;
+            isSpinChanging = false;
         }
-        public void getFPStr()
+        public void getFilterTypeNames()
         {
             // Keep the current selections before replacing ItemsSource, so that a language change
             // re-applies them to the new list.
-            T8Selesc = cbxeqType8.SelectedIndex;
-            T9Selesc = cbxeqType9.SelectedIndex;
+            type8SelectedIndex = cbxeqType8.SelectedIndex;
+            type9SelectedIndex = cbxeqType9.SelectedIndex;
 
             int len = CFinal.strHL_FILTER.Length;
-            FPStr = new string[len];
+            filterTypeNames = new string[len];
             for (int i = 0; i < len; i++)
             {
                 // Only the Bypass entry is localised. The other filter names are shown as they
                 // stand in the table.
                 if (CFinal.strHL_FILTER[i] == "Bypass")
                 {
-                    FPStr[i] = LocalizationManager.GetString("Bypass");
+                    filterTypeNames[i] = LocalizationManager.GetString("Bypass");
                 }
                 else
                 {
-                    FPStr[i] = CFinal.strHL_FILTER[i];
+                    filterTypeNames[i] = CFinal.strHL_FILTER[i];
                 }
             }
             // This is posted to the dispatcher because the language message may arrive on another
             // thread. The combo boxes change after this method returns.
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
              {
-                 this.cbxeqType8.ItemsSource = FPStr;
-                 this.cbxeqType8.setSelectindex(T8Selesc);
+                 this.cbxeqType8.ItemsSource = filterTypeNames;
+                 this.cbxeqType8.setSelectindex(type8SelectedIndex);
 
-                 this.cbxeqType9.ItemsSource = FPStr;
-                 this.cbxeqType9.setSelectindex(T9Selesc);
+                 this.cbxeqType9.ItemsSource = filterTypeNames;
+                 this.cbxeqType9.setSelectindex(type9SelectedIndex);
              }));
         }
         //旁觀控制項所有的EQ控制項初始化
         public void SetEQFlat()
         {
-            int eqLength = 10;
-            for (byte i = 0; i < eqLength; i++)
+            for (byte i = 0; i < 10; i++)
             {
                 m_eqEdit[i].eq_byPass = 0;//0 is not bypas
                 m_eqEdit[i].eq_Filterindex = 0;//0 is null
@@ -337,14 +333,13 @@ namespace DCS_100.MyUserControl
             {
                 cbx_byPas.IsChecked = (m_eqEdit[eindex].eq_byPass > 0);
             }
-            TComboBox cbxTyep = (TComboBox)this.FindName("cbxeqType" + eindex);
-            if (cbxTyep != null)
+            TComboBox cbxType = (TComboBox)this.FindName("cbxeqType" + eindex);
+            if (cbxType != null)
             {
-                int fil_Index = m_eqEdit[eindex].eq_Filterindex;
-                cbxTyep.setSelectindex(fil_Index);
+                cbxType.setSelectindex(m_eqEdit[eindex].eq_Filterindex);
 
                 //——————————執行部分—————————
-                cbxTyep.IsEnabled = (MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass == 0 &&
+                cbxType.IsEnabled = (MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass == 0 &&
                   MainData.DCS100data.m_ChanelEdit.eqAll_bypas == 0) ? true : false;
                 //-----------------------------
             }
@@ -428,7 +423,7 @@ namespace DCS_100.MyUserControl
         #endregion
 
 
-        #region Mark for libary 傳入的EQ改變後,將MyEQ做對應的效果
+        #region Mark for library 傳入的EQ改變後,將MyEQ做對應的效果
         private void ChangedEQ(object sender, int eqindex)
         {
             // Band indices run 0 to 9, so 11 and 10 are signals rather than bands: 11 means the
@@ -473,13 +468,13 @@ namespace DCS_100.MyUserControl
 
         #endregion
 
-        #region Mark for libary CHIndexChange,,,將MyEQ讓它與既有的通道達成效果
+        #region Mark for library CHIndexChange,,,將MyEQ讓它與既有的通道達成效果
 
         /// <summary>
         /// The GUI is refreshed from the data already held. It does not wait for any answer to the
         /// load request.
         /// </summary>
-        private void UpdateCH_withChidex()
+        private void UpdateCH_withChindex()
         {
             if (SystemModel.GetInstance().OnConnected)
             {
@@ -503,7 +498,7 @@ namespace DCS_100.MyUserControl
         {
             for (int i = 0; i < 10; i++)
             {
-                m_eqEdit[i].copyEQ(MainData.DCS100data.m_ChanelEdit.m_eqEdit[i]);//eq_editoEqEditor copy eq_data
+                m_eqEdit[i].copyEQ(MainData.DCS100data.m_ChanelEdit.m_eqEdit[i]);//copy eq_data into m_eqEdit
             }
             // Take the entire-bypass flag before RefreshControl, which writes it back into the
             // data from mEntireByPass.
@@ -579,7 +574,7 @@ namespace DCS_100.MyUserControl
             systemModel = SystemModel.GetInstance();
             systemModel.ConnectionModel.UpdateEQControlBypassEvent += UpdateEQAllBypassFromData;
             systemModel.ConnectionModel.UpdateEQControlAllEvent += UpdateEQControlFromData;
-            systemModel.ConnectionModel.UpdateEQControlSingleEvent += UpdateEQControlFromData2;
+            systemModel.ConnectionModel.UpdateEQControlSingleEvent += UpdateEQControlSingleFromData;
         }
         public void UpdateEQAllBypassFromData(Boolean sts)
         {
@@ -612,7 +607,7 @@ namespace DCS_100.MyUserControl
 
         }
 
-        public void UpdateEQControlFromData2(int eqindex, EQEdit[] eqEdit)
+        public void UpdateEQControlSingleFromData(int eqindex, EQEdit[] eqEdit)
         {
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal,
                       new ThreadStart(() =>
@@ -630,7 +625,7 @@ namespace DCS_100.MyUserControl
         #endregion
         #endregion
 
-        #region CLICK buttonn
+        #region CLICK button
         private void BypasAllBtn_Click(object sender, RoutedEventArgs e)
         {
             mEntireByPass = !((CSwitcher)sender).IsSelected ? (byte)1 : (byte)0;
@@ -691,7 +686,7 @@ namespace DCS_100.MyUserControl
             e.Changes.CopyTo(tc, 0);
 
             // Only the first change in the event is examined.
-            int ioffst = tc[0].Offset;
+            int offset = tc[0].Offset;
             if (tc[0].AddedLength > 0)
             {
                 if (!txt.IsReadOnly)
@@ -707,8 +702,8 @@ namespace DCS_100.MyUserControl
                         // gives offset 3 and length 1, and the text goes back to "1.5". The
                         // removal fires this handler again, but with nothing added, so it stops
                         // there.
-                        txt.Text = txt.Text.Remove(ioffst, tc[0].AddedLength);
-                        txt.Select(ioffst, 0);
+                        txt.Text = txt.Text.Remove(offset, tc[0].AddedLength);
+                        txt.Select(offset, 0);
                     }
                     #endregion
                 }
@@ -795,7 +790,7 @@ namespace DCS_100.MyUserControl
             for (int i = 0; i < vs.Length; i++)
             {
                 double value;
-                string temp = (string)vs[i];
+                string temp = vs[i];
                 // An entry that is not a plain number loses a two-character unit suffix. If that
                 // still fails, one more character is dropped and the value is multiplied by 1000,
                 // so "20Hz" gives 20 and "1.5kHz" gives 1500. A value that never parses ends as 0.
@@ -803,7 +798,7 @@ namespace DCS_100.MyUserControl
                 // the second step is reached.
                 if (!double.TryParse(temp, out value))//Qf=0.5,1K,
                 {
-                    temp = (string)vs[i].Remove(vs[i].Length - 2, 2);
+                    temp = vs[i].Remove(vs[i].Length - 2, 2);
                     if (!double.TryParse(temp, out value))
                     {
                         temp = temp.Remove(temp.Length - 1, 1);

@@ -15,7 +15,7 @@ namespace DCS_100.MyUserControl
     public partial class MyComperssorEdit : UserControl
     {
         /// <summary>
-        /// Raised after glimtData changes from a spinner or a typed value. VolControl changes never
+        /// Raised after limitData changes from a spinner or a typed value. VolControl changes never
         /// raise it.
         /// </summary>
         public event noiseGateControlChanged OnNoiseGateControlChangedEvent;
@@ -106,22 +106,22 @@ namespace DCS_100.MyUserControl
             switch (spinner.Tag)
             {
                 case 0:
-                    glimtData.limit_threshold = (byte)value;
+                    limitData.limit_threshold = (byte)value;
                     text_Threshold.Text = Final.COMPThresholdStrings[value];
                     break;
                 case 1:
-                    glimtData.limit_ratio = (byte)value;
+                    limitData.limit_ratio = (byte)value;
                     break;
                 case 2:
-                    glimtData.limit_attack = (byte)value;
+                    limitData.limit_attack = (byte)value;
                     text_Attack.Text = Final.COMPAttacks[value];
                     break;
                 case 3:
-                    glimtData.limit_release = (byte)value;
+                    limitData.limit_release = (byte)value;
                     text_Release.Text = Final.COMPReleases[value];
                     break;
                 case 4:
-                    glimtData.limit_gain = (byte)value;
+                    limitData.limit_gain = (byte)value;
                     text_Boost.Text = Final.CompBoost[value].ToString();
                     break;
             }
@@ -149,9 +149,9 @@ namespace DCS_100.MyUserControl
             Boost.Value = limitEdit.limit_gain;
             text_Boost.Text = Final.CompBoost[limitEdit.limit_gain].ToString();
 
-            // This runs last, so glimtData ends equal to limitEdit whatever the spinner handlers
+            // This runs last, so limitData ends equal to limitEdit whatever the spinner handlers
             // may have written while the values were set.
-            glimtData.copyLimitData(limitEdit);
+            limitData.copyLimitData(limitEdit);
         }
 
         private void VolControl_ValueChangedEvent(MyCustomControl.JSpinner spinner, int value)
@@ -212,38 +212,38 @@ namespace DCS_100.MyUserControl
                 string spinnerName = textBox.Name.Remove(0, 5); // 提取出滑块的名字
                 string vs = textBox.Text.Trim();
                 MyCustomControl.JSpinner spinner = (MyCustomControl.JSpinner)FindName(spinnerName);
-                double[] widths = null;
+                double[] table = null;
                 // There is no case 1 because Ratio has no text box.
                 switch (spinner.Tag)
                 {
                     case 0:
-                        widths = StrTodouble(Final.COMPThresholdStrings);
-                        spinner.Value = StrToInt(vs, spinner.Value, widths);
-                        glimtData.limit_threshold = (byte)spinner.Value;
+                        table = StrTodouble(Final.COMPThresholdStrings);
+                        spinner.Value = StrToInt(vs, spinner.Value, table);
+                        limitData.limit_threshold = (byte)spinner.Value;
                         OnNoiseGateControlChangedEvent?.Invoke(this);
                         break;
                     case 2:
-                        widths = StrTodouble(Final.COMPAttacks);
-                        spinner.Value = StrToInt(vs, spinner.Value, widths);
-                        glimtData.limit_attack = (byte)spinner.Value;
+                        table = StrTodouble(Final.COMPAttacks);
+                        spinner.Value = StrToInt(vs, spinner.Value, table);
+                        limitData.limit_attack = (byte)spinner.Value;
                         OnNoiseGateControlChangedEvent?.Invoke(this);
                         break;
                     case 3:
-                        widths = StrTodouble(Final.COMPReleases);
-                        spinner.Value = StrToInt(vs, spinner.Value, widths);
-                        glimtData.limit_release = (byte)spinner.Value;
+                        table = StrTodouble(Final.COMPReleases);
+                        spinner.Value = StrToInt(vs, spinner.Value, table);
+                        limitData.limit_release = (byte)spinner.Value;
                         OnNoiseGateControlChangedEvent?.Invoke(this);
                         break;
                     case 4:
-                        widths = Final.CompBoost;
-                        spinner.Value = StrToInt(vs, spinner.Value, widths);
-                        glimtData.limit_gain = (byte)spinner.Value;
+                        table = Final.CompBoost;
+                        spinner.Value = StrToInt(vs, spinner.Value, table);
+                        limitData.limit_gain = (byte)spinner.Value;
                         OnNoiseGateControlChangedEvent?.Invoke(this);
                         break;
                     case 5:
-                        widths = StrTodouble(Final.COMPVol);
-                        spinner.Value = StrToInt(vs, spinner.Value, widths);
-                        // Volume is not part of glimtData, so it updates its own text and is sent
+                        table = StrTodouble(Final.COMPVol);
+                        spinner.Value = StrToInt(vs, spinner.Value, table);
+                        // Volume is not part of limitData, so it updates its own text and is sent
                         // straight to the secondary device instead of raising the event.
                         text_VolControl.Text = Final.COMPVol[spinner.Value];
                         MyDatas.MinorData.SecondaryDeviceData.SendCMD_MinorVolume((byte)spinner.Value);
@@ -259,9 +259,9 @@ namespace DCS_100.MyUserControl
         /// </summary>
         private int StrToInt(string str, int Index, double[] table)
         {
-            if (double.TryParse(str, out double index))
+            if (double.TryParse(str, out double value))
             {
-                return HalfSearcher.search(table, table.Length, index);
+                return HalfSearcher.search(table, table.Length, value);
             }
             else
             {
@@ -302,7 +302,7 @@ namespace DCS_100.MyUserControl
         /// Holds the current limiter settings edited by this panel. Read it after
         /// OnNoiseGateControlChangedEvent.
         /// </summary>
-        public LimitEdit glimtData = new LimitEdit();
+        public LimitEdit limitData = new LimitEdit();
 
 
     }
