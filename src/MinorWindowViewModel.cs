@@ -36,7 +36,7 @@ namespace DCS_100
                     SystemModel.GetInstance().HideMinorWindow();
                     DuringSlides = true;
                     DuringProgress = false;
-                    FrameContent = _SliderPlayer;
+                    FrameContent = _SlidesPlayer;
                 }
             }
         }
@@ -45,7 +45,7 @@ namespace DCS_100
         /// Sign-in and voting share this one progress page instance.
         /// </summary>
         ConferenceProgress _ConferenceProgress = new ConferenceProgress();
-        SlidesPlayer _SliderPlayer = new SlidesPlayer();
+        SlidesPlayer _SlidesPlayer = new SlidesPlayer();
         #region public properties
 
         public Page FrameContent

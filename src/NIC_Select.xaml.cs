@@ -22,19 +22,18 @@ namespace DCS_100
         public NIC_Select()
         {
             InitializeComponent();
-            vs.Clear();
+            nicNames.Clear();
             // Built in scanner order, so a ComboBox index is also an index into
             // Multiple_NIC_collection.
             for (int i = 0; i < Multiple_NIC_Scaner.multiple_NIC_Scaner.Multiple_NIC_collection.Count; i++)
             {
-                string Name = Multiple_NIC_Scaner.multiple_NIC_Scaner.Multiple_NIC_collection[i].NIC_Name1;
-                vs.Add(Name);
+                nicNames.Add(Multiple_NIC_Scaner.multiple_NIC_Scaner.Multiple_NIC_collection[i].NIC_Name1);
             }
-            NIC_collect.ItemsSource = vs;
+            NIC_collect.ItemsSource = nicNames;
             NIC_collect.SelectedIndex = 0;
             initLanguage();
         }
-        private Collection<string> vs = new Collection<string>();
+        private Collection<string> nicNames = new Collection<string>();
 
         bool selected;//是否选择了网卡
 
@@ -45,7 +44,7 @@ namespace DCS_100
         {
             if (Multiple_NIC_Scaner.multiple_NIC_Scaner.Multiple_NIC_collection.Count == 0)
             {
-                ALE.Visibility = Visibility.Visible;
+                NoAdapterLabel.Visibility = Visibility.Visible;
                 return;
             }
 
@@ -61,7 +60,7 @@ namespace DCS_100
             // never reaches the index lookup below.
             if (Multiple_NIC_Scaner.multiple_NIC_Scaner.Multiple_NIC_collection.Count == 0)
             {
-                ALE.Visibility = Visibility.Visible;
+                NoAdapterLabel.Visibility = Visibility.Visible;
                 Environment.Exit(0);
                 GC.Collect();
             }
@@ -76,20 +75,19 @@ namespace DCS_100
         /// </summary>
         private void Refresh_Click(object sender, RoutedEventArgs e)
         {
-            ALE.Visibility = Visibility.Hidden;
+            NoAdapterLabel.Visibility = Visibility.Hidden;
             Multiple_NIC_Scaner.multiple_NIC_Scaner.refresh();
-            vs.Clear();
+            nicNames.Clear();
             for (int i = 0; i < Multiple_NIC_Scaner.multiple_NIC_Scaner.Multiple_NIC_collection.Count; i++)
             {
-                string Name = Multiple_NIC_Scaner.multiple_NIC_Scaner.Multiple_NIC_collection[i].NIC_Name1;
-                vs.Add(Name);
+                nicNames.Add(Multiple_NIC_Scaner.multiple_NIC_Scaner.Multiple_NIC_collection[i].NIC_Name1);
             }
             // Collection<string> raises no change notifications, so ItemsSource is reset to make
             // the ComboBox show the new items.
             NIC_collect.ItemsSource = null;
-            NIC_collect.ItemsSource = vs;
+            NIC_collect.ItemsSource = nicNames;
             // A selection is set only when at least one adapter was found.
-            if (vs.Count > 0)
+            if (nicNames.Count > 0)
             {
                 NIC_collect.SelectedIndex = 0;
             }

@@ -43,7 +43,7 @@ namespace DCS_100.MainPage
                     return dVal.ToString("P");
                 }
             }
-            public string gDisAgreeNum
+            public string gDisAgreePre
             {
                 get
                 {
@@ -52,7 +52,7 @@ namespace DCS_100.MainPage
                     return dVal.ToString("P");
                 }
             }
-            public string gAbstainNum
+            public string gAbstainPre
             {
                 get
                 {
@@ -68,11 +68,11 @@ namespace DCS_100.MainPage
             }
             public string strDisAgree()
             {
-                return string.Format("{0} , {1}", DisAgreeNum, gDisAgreeNum);
+                return string.Format("{0} , {1}", DisAgreeNum, gDisAgreePre);
             }
             public string strAbstain()
             {
-                return string.Format("{0} , {1}", AbstainNum, gAbstainNum);
+                return string.Format("{0} , {1}", AbstainNum, gAbstainPre);
             }
         }
         List<VoteStatus> mListData = new List<VoteStatus>();
@@ -160,29 +160,29 @@ namespace DCS_100.MainPage
 
         public void saveLog()
         {
-            SaveFileDialog openFileDialog = new SaveFileDialog();
-            openFileDialog.Filter = "Text(*.txt)|*.txt";
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
+            saveFileDialog.Filter = "Text(*.txt)|*.txt";
             // The dialog asks before an existing file is chosen, since the writer below replaces
             // its content.
-            openFileDialog.OverwritePrompt = true;
-            openFileDialog.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            if (openFileDialog.ShowDialog() == true)
+            saveFileDialog.OverwritePrompt = true;
+            saveFileDialog.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            if (saveFileDialog.ShowDialog() == true)
             {
-                ExportToTxtFile(GetDt(), openFileDialog.FileName);
+                ExportToTxtFile(GetDt(), saveFileDialog.FileName);
             }
         }
 
         public void ExportToTxtFile(DataTable dt, string path)
         {
             // StreamWriter(path) writes UTF-8 and replaces any existing content of the file.
-            StreamWriter sw = new StreamWriter(path);//strFilePath把datatable的資料匯出到指定檔案裡
+            StreamWriter sw = new StreamWriter(path);//path把datatable的資料匯出到指定檔案裡
 
             StringBuilder str = new StringBuilder();
             for (int i = 0; i < dt.Columns.Count; i++)
             {
                 // Columns are separated by three tabs and lines end with CRLF. Each cell reads
                 // like "10 , 28.60 %" in the current culture's percent format.
-                str.Append(dt.Columns[i].ColumnName.ToString() + "\t" + "\t" + "\t");
+                str.Append(dt.Columns[i].ColumnName + "\t" + "\t" + "\t");
             }
             str.Append("\r\n");
             for (int i = 0; i < dt.Rows.Count; i++)

@@ -44,9 +44,9 @@ namespace DCS_100.MinorPage
 
     private int _AbsenceCount;
 
-    private int _SumCount;
+    private int _MemberSumCount;
 
-    private int _VoteMemberCount;
+    private int _VotersCount;
 
     private bool _DuringVoting;
 
@@ -66,7 +66,7 @@ namespace DCS_100.MinorPage
 
     private SeriesCollection _VoteSeries;
 
-    private int _SettingSecond;
+    private int _RemainingSeconds;
 
     public string SloganString
     {
@@ -140,20 +140,20 @@ namespace DCS_100.MinorPage
 
     public int MemberSumCount
     {
-      get { return _SumCount; }
+      get { return _MemberSumCount; }
       set
       {
-        _SumCount = value;
+        _MemberSumCount = value;
         OnPropertyChanged(() => this.MemberSumCount);
       }
     }
 
     public int VotersCount
     {
-      get { return _VoteMemberCount; }
+      get { return _VotersCount; }
       set
       {
-        _VoteMemberCount = value;
+        _VotersCount = value;
         OnPropertyChanged(() => this.VotersCount);
       }
     }
@@ -328,7 +328,7 @@ namespace DCS_100.MinorPage
       _Timer.AutoReset = false;
       _Timer.Stop();
 
-      // Repeats every 1000 ms to count _SettingSecond down.
+      // Repeats every 1000 ms to count _RemainingSeconds down.
       _countDownTimer.Elapsed += CountDownTimer_Elapsed;
       _countDownTimer.AutoReset = true;
       _countDownTimer.Stop();
@@ -343,7 +343,7 @@ namespace DCS_100.MinorPage
       MyMessager.Register(ViewModelCommunication.VoteEndDataReceive, EndVoteExecute);
       // These raw string keys, spelled as they stand, must match the sender's keys exactly.
       MyMessager.Register("Lanuage", ChangeSlogan);
-      MyMessager.Register("HiddenPie", hidden);
+      MyMessager.Register("HiddenPie", HidePieExecute);
       MyMessager.Register("NOVOTER", NoVoterExecute);
     }
 
@@ -354,7 +354,7 @@ namespace DCS_100.MinorPage
 
 
     //將畫面隱藏的部分
-    private void hidden()
+    private void HidePieExecute()
     {
 
       IsShowVotePie = false;
@@ -385,9 +385,9 @@ namespace DCS_100.MinorPage
         AbandonCount = 0;
 
         _Timer.Interval = _MinuteCount * 60 * _TimerRate;
-        _SettingSecond = _MinuteCount * 60;
+        _RemainingSeconds = _MinuteCount * 60;
 
-        RestOfTimeString = new DateTime(_SettingSecond * _DateTimeRate).ToString("mm:ss");
+        RestOfTimeString = new DateTime(_RemainingSeconds * _DateTimeRate).ToString("mm:ss");
         IsShowVotePie = false;
     }
 
@@ -434,9 +434,9 @@ namespace DCS_100.MinorPage
       AbsenceCount = 0;
 
       _Timer.Interval = ConferenceData.SignInTime * 60 * _TimerRate;
-      _SettingSecond = ConferenceData.SignInTime * 60;
+      _RemainingSeconds = ConferenceData.SignInTime * 60;
 
-      RestOfTimeString = new DateTime(_SettingSecond * _DateTimeRate).ToString("mm:ss");
+      RestOfTimeString = new DateTime(_RemainingSeconds * _DateTimeRate).ToString("mm:ss");
     }
 
     #endregion
@@ -444,7 +444,7 @@ namespace DCS_100.MinorPage
     #region EndVote Execution Function
 
     /// <summary>
-    /// Execution function of the message: while voting finised
+    /// Execution function of the message: while voting finished
     /// 投票結束時呼叫的function 
     /// </summary>
     private void EndVoteExecute()
@@ -499,7 +499,7 @@ namespace DCS_100.MinorPage
 
     /// <summary>
     /// Execution function of the message: ViewModelCommunication.EndSignIn
-    /// while signing in finised
+    /// while signing in finished
     /// </summary>
     private void EndSignInExecute()
     {
@@ -532,10 +532,10 @@ namespace DCS_100.MinorPage
 
       // Quorum flag is 1 only when attendance is more than half, using integer division. With 10
       // members it takes 6 (5 > 5 is false); with 9 members it takes 5 (5 > 4).
-      int attended = 0;
+      int quorumReached = 0;
       if(AttendanceCount > (MemberSumCount / 2))
       {
-        attended = 1;
+        quorumReached = 1;
       }
       // Nothing is written without a present conference name. Otherwise the conference row gets
       // the totals, and a row is added to that conference's own attendance table (name plus
@@ -549,7 +549,7 @@ namespace DCS_100.MinorPage
         ConferenceData.PresentConferenceName, "Attendances", ConferenceData.ConferenceAttendanceCount);
 
         DatabaseData.SystemDatabase.InsertNewAttendance(ConferenceData.PresentConferenceName + SQL.Table_ConferenceAttendanceSuffix,
-            attended, 0, ConferenceData.SignInTime, ConferenceData.ConferenceAllMemberCount, ConferenceData.ConferenceAttendanceCount,
+            quorumReached, 0, ConferenceData.SignInTime, ConferenceData.ConferenceAllMemberCount, ConferenceData.ConferenceAttendanceCount,
            ConferenceData.SignInPreparationSlogan, ConferenceData.SignInStartSlogan, ConferenceData.SignInStopSlogan);
       }
       // Stops the timers whether or not the database was written.
@@ -611,12 +611,12 @@ namespace DCS_100.MinorPage
 
       SloganString = ConferenceData.SignInStartSlogan;
 
-      // Interval and _SettingSecond are set before StartTiming so both timers run from the same
+      // Interval and _RemainingSeconds are set before StartTiming so both timers run from the same
       // length.
       _Timer.Interval = ConferenceData.SignInTime * 60 * _TimerRate;
-      _SettingSecond = ConferenceData.SignInTime *60;
+      _RemainingSeconds = ConferenceData.SignInTime *60;
 
-      RestOfTimeString = new DateTime(_SettingSecond * _DateTimeRate).ToString("mm:ss");
+      RestOfTimeString = new DateTime(_RemainingSeconds * _DateTimeRate).ToString("mm:ss");
 
         StartTiming();
     }
@@ -647,9 +647,9 @@ namespace DCS_100.MinorPage
       SloganString = LocalizationManager.GetString("vote_start_S");
 
       _Timer.Interval = _MinuteCount * 60 * _TimerRate;
-      _SettingSecond = _MinuteCount * 60;
+      _RemainingSeconds = _MinuteCount * 60;
 
-      RestOfTimeString = new DateTime(_SettingSecond * _DateTimeRate).ToString("mm:ss");
+      RestOfTimeString = new DateTime(_RemainingSeconds * _DateTimeRate).ToString("mm:ss");
 
       StartTiming();
       IsShowVotePie = false;
@@ -660,7 +660,7 @@ namespace DCS_100.MinorPage
     #region CountDown Timer Execute Function
 
     /// <summary>
-    /// Execution function of the message: CountDownTimer
+    /// Elapsed handler of _countDownTimer
     /// </summary>
     /// 
 
@@ -668,10 +668,10 @@ namespace DCS_100.MinorPage
     {
       // Decrements once per tick down to zero; at zero each later tick only sets End. The timers
       // themselves are stopped in EndTiming.
-      if(_SettingSecond > 0)
+      if(_RemainingSeconds > 0)
       {
-            _SettingSecond--;
-            RestOfTimeString = new DateTime(_SettingSecond * _DateTimeRate).ToString("mm:ss");
+            _RemainingSeconds--;
+            RestOfTimeString = new DateTime(_RemainingSeconds * _DateTimeRate).ToString("mm:ss");
       }
       else
       {
@@ -681,10 +681,10 @@ namespace DCS_100.MinorPage
 
     #endregion
 
-    #region MySignInProgressTimer Execute Function
+    #region Timer Execute Function
 
     /// <summary>
-    /// Execution function of the message: MySignInProgressTimer
+    /// Elapsed handler of _Timer (the one-shot phase timer)
     /// </summary>
     /// 
     private void Timer_Elapsed(object sender, ElapsedEventArgs e)

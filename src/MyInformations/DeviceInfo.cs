@@ -54,8 +54,7 @@ namespace DCS_100.MyInformations
             DeviceNote = deviceIndex;
             DeviceMember = "";
             // Replies for this device arrive under its name plus "7B" and fill DeviceMember.
-            string str = DeviceName + "7B";
-            ViewModelCommunication.MyMessager.Register<byte[]>(str, ReturnUserNameExecute);
+            ViewModelCommunication.MyMessager.Register<byte[]>(DeviceName + "7B", ReturnUserNameExecute);
         }
         /// <summary>
         /// 构造方法2
@@ -69,30 +68,29 @@ namespace DCS_100.MyInformations
             DeviceNote = deviceIndex;
             DeviceMember = "";
             // Replies arrive under the id in four upper-case hex digits plus "7B".
-            string str = deviceID.ToString("x4").ToUpper() + "7B";
-            ViewModelCommunication.MyMessager.Register<byte[]>(str, ReturnUserNameExecute);
+            ViewModelCommunication.MyMessager.Register<byte[]>(deviceID.ToString("x4").ToUpper() + "7B", ReturnUserNameExecute);
         }
 
         /// <summary>
         /// Byte 0 picks the decoding (0x00 is ASCII, anything else UTF-8), byte 1 is the name
-        /// length, and the name starts at byte 2. obj must hold at least length + 2 bytes.
+        /// length, and the name starts at byte 2. data must hold at least length + 2 bytes.
         /// </summary>
-        private void ReturnUserNameExecute(byte[] obj)
+        private void ReturnUserNameExecute(byte[] data)
         {
-            byte[] si_Name;
-            int length = obj[1];
-            si_Name = new byte[length];// Si_Name 名称内容从Data[2]开始存储
+            byte[] nameBytes;
+            int length = data[1];
+            nameBytes = new byte[length];// nameBytes 名称内容从data[2]开始存储
             for (int i = 0; i < length; i++)
             {
-                si_Name[i] = obj[i + 2];
+                nameBytes[i] = data[i + 2];
             }
-            if (obj[0].Equals(0x00))
-            {   // ANSI编码
-                DeviceMember = Encoding.ASCII.GetString(si_Name);
+            if (data[0].Equals(0x00))
+            {   // ASCII编码
+                DeviceMember = Encoding.ASCII.GetString(nameBytes);
             }
             else
             {
-                DeviceMember = Encoding.UTF8.GetString(si_Name);
+                DeviceMember = Encoding.UTF8.GetString(nameBytes);
             }
         }
 
