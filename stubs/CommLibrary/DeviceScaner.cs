@@ -37,8 +37,9 @@ namespace CommLibrary
         private CancellationTokenSource scanCancel;
 
         /// <summary>
-        /// Raises the begin event, then probes each address on its own thread, raising the found
-        /// event for each that answers and the stop event at the end. Ignored while a scan runs.
+        /// Raises the begin event, then probes the addresses in turn on a thread of its own, raising
+        /// the found event for each that answers and the stop event at the end. Ignored while a
+        /// scan runs.
         /// </summary>
         public void startScan()
         {

@@ -18,7 +18,7 @@ namespace FFT
 
         private double[] curveFreqs, curveGains;
         private int[] freqIndexes, gainIndexes, qIndexes;
-        private int dragBand = -1, lastFreq, lastGain;
+        private int dragBand = -1, lastFreqIndex, lastGainIndex;
 
         public FFTDrawer()
         {
@@ -158,8 +158,8 @@ namespace FFT
             dragBand = HitBand(e.GetPosition(this));
             if (dragBand >= 0)
             {
-                lastFreq = freqIndexes[dragBand];
-                lastGain = gainIndexes[dragBand];
+                lastFreqIndex = freqIndexes[dragBand];
+                lastGainIndex = gainIndexes[dragBand];
                 CaptureMouse();
                 InvalidateVisual();
             }
@@ -189,10 +189,10 @@ namespace FFT
             double freq = MinFreq * Math.Pow(MaxFreq / MinFreq, p.X / ActualWidth);
             int freqIndex = Nearest(FreqTables[dragBand], Math.Log(freq), true);
             int gainIndex = Nearest(GainTable, MaxDb - p.Y / ActualHeight * 2 * MaxDb, false);
-            if (freqIndex != lastFreq || gainIndex != lastGain)
+            if (freqIndex != lastFreqIndex || gainIndex != lastGainIndex)
             {
-                lastFreq = freqIndex;
-                lastGain = gainIndex;
+                lastFreqIndex = freqIndex;
+                lastGainIndex = gainIndex;
                 onFFTMouseMoveEvent?.Invoke(freqIndex, gainIndex, -100, dragBand, e);
             }
         }
